@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using System.Collections.Generic;
+using System.Threading;
+using System.Net;
+using System.IO.Compression;
+using System.Security.Cryptography;
+using System.Collections.Concurrent;
+
+using Ionic.Zip;
+
+using InCal_Extractor_Wrapper;
+
+
+
+
+
+namespace U3F9HNn3AQRyJRcEN7
+{
+    internal class WebDownloader
+    {
+
+        /// <summary>
+        /// Lock-free add: if another thread replaced the delegate between the read and the swap,
+        /// CompareExchange returns that newer value and the loop retries on top of it, so no
+        /// subscriber is lost.
+        /// </summary>
+        public static void AddBytesDownloadedHandler(WebDownload.BytesDownloadedEventHandler e)
+        {
+            WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
+            WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler2;
+            do
+            {
+                bytesDownloadedEventHandler2 = bytesDownloadedEventHandler;
+                WebDownload.BytesDownloadedEventHandler value = (WebDownload.BytesDownloadedEventHandler)Delegate.Combine(bytesDownloadedEventHandler2, e);
+                bytesDownloadedEventHandler = Interlocked.CompareExchange<WebDownload.BytesDownloadedEventHandler>(ref WebDownloader.bytesDownloaded, value, bytesDownloadedEventHandler2);
+            }
+            while (bytesDownloadedEventHandler != bytesDownloadedEventHandler2);
+        }
+
+        /// <summary>
+        /// Same retry loop as the add, using Delegate.Remove; removing a handler that is not
+        /// subscribed leaves the list unchanged.
+        /// </summary>
+        public static void RemoveBytesDownloadedHandler(WebDownload.BytesDownloadedEventHandler e)
+        {
+            WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
+            WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler2;
+            do
+            {
+                bytesDownloadedEventHandler2 = bytesDownloadedEventHandler;
+                WebDownload.BytesDownloadedEventHandler value = (WebDownload.BytesDownloadedEventHandler)Delegate.Remove(bytesDownloadedEventHandler2, e);
+                bytesDownloadedEventHandler = Interlocked.CompareExchange<WebDownload.BytesDownloadedEventHandler>(ref WebDownloader.bytesDownloaded, value, bytesDownloadedEventHandler2);
+            }
+            while (bytesDownloadedEventHandler != bytesDownloadedEventHandler2);
+        }
+
+        private static WebDownload.BytesDownloadedEventHandler bytesDownloaded;
+
+        /// <summary>
+        /// file_name is appended to targetFolderPath with no separator added, so "C:\data\" +
+        /// "cal.zip" gives "C:\data\cal.zip". Without a trailing separator the allowed base becomes
+        /// the parent, e.g. "C:\data" allows anything under "C:\".
+        /// </summary>
+        private static string GetTargetFilePath(string targetFolderPath, string file_name)
+        {
+            // An empty or null folder resolves against the current directory.
+            string prefix = Path.GetFullPath(string.IsNullOrEmpty(targetFolderPath) ? "." + Path.DirectorySeparatorChar : targetFolderPath);
+            string baseDir = prefix.EndsWith(Path.DirectorySeparatorChar.ToString()) ? prefix : Path.GetDirectoryName(prefix) + Path.DirectorySeparatorChar;
+            string fullPath = Path.GetFullPath(targetFolderPath + file_name);
+            if (!fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new IOException("The file name points outside the target folder.");
+            }
+            return fullPath;
+        }
+
+        public static bool DownloadFile(string url, string file_name, string targetFolderPath)
+        {
+            try
+            {
+                byte[] bytes = new byte[0];
+                // The path is checked before the request, so a rejected name never reaches the
+                // network.
+                string targetFilePath = WebDownloader.GetTargetFilePath(targetFolderPath, file_name);
+                WebResponse response = WebRequest.Create(url + file_name).GetResponse();
+                Stream responseStream = response.GetResponseStream();
+                byte[] buffer = new byte[1024];
+                // ContentLength is -1 when the server sends no length, so listeners may see total
+                // = -1.
+                int num = (int)response.ContentLength;
+                WebDownload.ByteArgsEventArgs byteArgsEventArgs = new WebDownload.ByteArgsEventArgs();
+                byteArgsEventArgs.downloaded = 0;
+                byteArgsEventArgs.total = num;
+                WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
+                if (bytesDownloadedEventHandler != null)
+                {
+                    bytesDownloadedEventHandler(byteArgsEventArgs);
+                }
+                MemoryStream memoryStream = new MemoryStream();
+                for (; ; )
+                {
+                    int num2 = responseStream.Read(buffer, 0, buffer.Length);
+                    if (num2 == 0)
+                    {
+                        break;
+                    }
+                    memoryStream.Write(buffer, 0, num2);
+                    // Holds this chunk's byte count, not a running total. The same args object is
+                    // reused for every event.
+                    byteArgsEventArgs.downloaded = num2;
+                    byteArgsEventArgs.total = num;
+                    bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
+                    if (bytesDownloadedEventHandler != null)
+                    {
+                        bytesDownloadedEventHandler(byteArgsEventArgs);
+                    }
+                }
+                byteArgsEventArgs.downloaded = num;
+                byteArgsEventArgs.total = num;
+                bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
+                if (bytesDownloadedEventHandler != null)
+                {
+                    bytesDownloadedEventHandler(byteArgsEventArgs);
+                }
+                bytes = memoryStream.ToArray();
+                responseStream.Close();
+                memoryStream.Close();
+                // The whole body is buffered first, so a failed read never creates or truncates
+                // the target file.
+                FileStream fileStream = new FileStream(targetFilePath, FileMode.Create);
+                fileStream.Write(bytes, 0, bytes.Length);
+                fileStream.Close();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}
+namespace App.Network
+{
+
+    internal class ConnectionChecker
+    {
+
+        [DllImport("wininet.dll", EntryPoint = "InternetGetConnectedState")]
+        private static extern bool InternetGetConnectedState(out int p0, int p1);
+
+        public static bool IsConnected()
+        {
+            // The connection flags are discarded and the reserved argument must be 0.
+            int i = 0;
+            return InternetGetConnectedState(out i, 0);
+        }
+    }
+}

@@ -13,11 +13,12 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using checkinternetconnection;
+using App.Network;
 using InCal_Extractor_Wrapper;
 using SolneRen.Properties;
 using Lockdll;
 using Microsoft.Win32;
+using U3F9HNn3AQRyJRcEN7;
 using WebDownload;
 
 namespace SolneRen;
@@ -115,7 +116,7 @@ public class Form_InCalExtractor : Form
 
 	public static string strConfigFile = "BSETTINGS.xml";
 
-	public static string strExtractorComponent = "Ionic.Zip.dll";
+	public static string strExtractorComponent = "DotNetZip.dll";
 
 	public static string strCalibrExe = "Calibr.exe";
 
@@ -2875,7 +2876,7 @@ public class Form_InCalExtractor : Form
 
 	public static bool CheckInternetAvailableStatus()
 	{
-		if (CInternetConnection.IsConnectedToInternet())
+		if (ConnectionChecker.IsConnected())
 		{
 			return true;
 		}
@@ -3018,7 +3019,7 @@ public class Form_InCalExtractor : Form
 		text = array[1];
 		FileInfo fileInfo = new FileInfo("Updater_Decrypted.txt");
 		FileInfo fileInfo2 = new FileInfo(text);
-		if (!webdata.downloadFromWeb(strURL, text, Application.StartupPath + "\\"))
+		if (!WebDownloader.DownloadFile(strURL, text, Application.StartupPath + "\\"))
 		{
 			MsgFor_StatusAndLog("Issue in Downloading Updater.txt File", Message_Update.LOG_FILE);
 		}

@@ -1,0 +1,14 @@
+namespace WebDownload
+{
+	public delegate void BytesDownloadedEventHandler(ByteArgsEventArgs e);
+
+	/// <summary>
+	/// What WebDownloader reports while it downloads: the bytes of the last chunk and the total.
+	/// </summary>
+	public class ByteArgsEventArgs
+	{
+		public int downloaded;
+
+		public int total;
+	}
+}

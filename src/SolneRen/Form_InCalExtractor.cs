@@ -2605,14 +2605,20 @@ public class Form_InCalExtractor : Form
 		List<int> list = (List<int>)obj;
 		for (int i = 0; i < list.Count(); i++)
 		{
+			double fileSize;
 			if (m_Is_ChineseUser)
 			{
 				// Each size thread stores sizes only for its own group of ids.
-				m_DeviceIdAllSize_List.Add(m_DeviceIdAll_List.ElementAt(list[i]), GetFileSizeFromCoW(coW.Get_ChinaAPI_URL(m_bCOWProductionServerFlag) + "?deviceid=" + m_DeviceIdAll_List.ElementAt(list[i]), m_strAccessToken));
+				fileSize = GetFileSizeFromCoW(coW.Get_ChinaAPI_URL(m_bCOWProductionServerFlag) + "?deviceid=" + m_DeviceIdAll_List.ElementAt(list[i]), m_strAccessToken);
 			}
 			else
 			{
-				m_DeviceIdAllSize_List.Add(m_DeviceIdAll_List.ElementAt(list[i]), GetFileSizeFromCoW(coW.Get_GlobalAPI_URL(m_bCOWProductionServerFlag) + "?deviceid=" + m_DeviceIdAll_List.ElementAt(list[i]), m_strAccessToken));
+				fileSize = GetFileSizeFromCoW(coW.Get_GlobalAPI_URL(m_bCOWProductionServerFlag) + "?deviceid=" + m_DeviceIdAll_List.ElementAt(list[i]), m_strAccessToken);
+			}
+			// The size threads share one Dictionary, which does not take concurrent adds.
+			lock (locker)
+			{
+				m_DeviceIdAllSize_List.Add(m_DeviceIdAll_List.ElementAt(list[i]), fileSize);
 			}
 		}
 	}

@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using SolneRen;
+using Xunit;
+
+namespace Tests;
+
+/// <summary>
+/// Starts the program as a user does, through its Main, on the stand-in install, and answers its
+/// message boxes from another thread: each answer is the button to press, null for the first one.
+/// </summary>
+public sealed class Harness : IDisposable
+{
+	public static readonly string Bin = Application.StartupPath;
+
+	public static readonly string Stubs = FindStubs();
+
+	public static readonly string Root = Path.Combine(Path.GetTempPath(), "incal-tests-" + Process.GetCurrentProcess().Id);
+
+	public static readonly string Tools = Path.Combine(Root, "tools");
+
+	public static readonly string ServerFolder = Path.Combine(Root, "server");
+
+	private static Process server;
+
+	public readonly List<string> Messages = new List<string>();
+
+	public Func<string, string> Answer = text => null;
+
+	public Form_InCalExtractor Form;
+
+	private readonly Thread ui;
+
+	private bool running = true;
+
+	static Harness()
+	{
+		// The tools' registry lives in this run's own folder.
+		Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+		Directory.CreateDirectory(ServerFolder);
+		Sh("install.sh", Bin, Tools);
+		Sh("make_updater.sh", Path.Combine(Stubs, "broadcast.txt"), Path.Combine(ServerFolder, "Updater.txt"));
+	}
+
+	private Harness()
+	{
+		ui = new Thread(() => typeof(Form_InCalExtractor).Assembly.EntryPoint.Invoke(null, null));
+		ui.SetApartmentState(ApartmentState.STA);
+		ui.Start();
+		new Thread(AnswerMessageBoxes) { IsBackground = true }.Start();
+	}
+
+	/// <summary>
+	/// Runs Main and waits until the main window has loaded, or Main has returned.
+	/// </summary>
+	public static Harness Start(Func<string, string> answer = null)
+	{
+		Harness harness = new Harness();
+		if (answer != null)
+		{
+			harness.Answer = answer;
+		}
+		harness.WaitFor(() => harness.Exited || (harness.Form = OpenForms().OfType<Form_InCalExtractor>().FirstOrDefault())?.IsHandleCreated == true);
+		if (!harness.Exited)
+		{
+			// Handled by the message loop once Load has finished.
+			IAsyncResult loaded = harness.Form.BeginInvoke((Action)delegate { });
+			harness.WaitFor(() => harness.Exited || loaded.IsCompleted);
+		}
+		return harness;
+	}
+
+	public bool Exited => !ui.IsAlive;
+
+	public static void Server(bool on)
+	{
+		if (on && server == null)
+		{
+			server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(Stubs, "webincal_server.py")}\" \"{ServerFolder}\" 8470") { UseShellExecute = false });
+			Thread.Sleep(1000);
+		}
+		else if (!on && server != null)
+		{
+			server.Kill();
+			server.WaitForExit();
+			server = null;
+		}
+	}
+
+	public static void Sh(string script, params string[] args)
+	{
+		Process process = Process.Start(new ProcessStartInfo("bash", $"\"{Path.Combine(Stubs, script)}\" " + string.Join(" ", args.Select(a => $"\"{a}\""))) { UseShellExecute = false });
+		process.WaitForExit();
+		Assert.Equal(0, process.ExitCode);
+	}
+
+	public T Field<T>(string name)
+	{
+		return (T)typeof(Form_InCalExtractor).GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+	}
+
+	public void SetField(string name, object value)
+	{
+		typeof(Form_InCalExtractor).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Form, value);
+	}
+
+	/// <summary>
+	/// Runs on the UI thread; a message box it opens is answered meanwhile.
+	/// </summary>
+	public T Do<T>(Func<T> action)
+	{
+		return (T)Form.Invoke(action);
+	}
+
+	public void Do(Action action)
+	{
+		Form.Invoke(action);
+	}
+
+	public object Call(string method, params object[] args)
+	{
+		return Do(() => typeof(Form_InCalExtractor).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(Form, args));
+	}
+
+	public void Click(string button)
+	{
+		Do(() => Field<Button>(button).PerformClick());
+	}
+
+	public void WaitFor(Func<bool> condition, int seconds = 60)
+	{
+		Stopwatch stopwatch = Stopwatch.StartNew();
+		while (!condition())
+		{
+			Assert.True(stopwatch.Elapsed.TotalSeconds < seconds, "Timed out; messages: " + string.Join(" | ", Messages));
+			Thread.Sleep(50);
+		}
+	}
+
+	public void WaitForMessage(string text, int seconds = 60)
+	{
+		WaitFor(() => HasMessage(text), seconds);
+	}
+
+	public bool HasMessage(string text)
+	{
+		lock (Messages)
+		{
+			return Messages.Any(m => m.Contains(text));
+		}
+	}
+
+	public static List<Form> OpenForms()
+	{
+		try
+		{
+			return Application.OpenForms.Cast<Form>().ToList();
+		}
+		catch (InvalidOperationException)
+		{
+			return new List<Form>();
+		}
+	}
+
+	private void AnswerMessageBoxes()
+	{
+		HashSet<Form> answered = new HashSet<Form>();
+		while (running)
+		{
+			foreach (Form box in OpenForms().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible && !answered.Contains(f)))
+			{
+				answered.Add(box);
+				string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+				lock (Messages)
+				{
+					Messages.Add(text);
+				}
+				string press = Answer(text);
+				box.BeginInvoke((Action)delegate
+				{
+					box.Controls.OfType<Button>().First(b => press == null || b.Text == press).PerformClick();
+				});
+			}
+			Thread.Sleep(50);
+		}
+	}
+
+	public void Dispose()
+	{
+		if (ui.IsAlive && Form != null && !Form.IsDisposed)
+		{
+			Form.BeginInvoke((Action)Form.Close);
+		}
+		ui.Join(30000);
+		running = false;
+		// Frees the named mutex of that Main, so that the next Main of this process starts.
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+	}
+
+	private static string FindStubs()
+	{
+		for (DirectoryInfo dir = new DirectoryInfo(Bin); dir != null; dir = dir.Parent)
+		{
+			if (File.Exists(Path.Combine(dir.FullName, "stubs", "install.sh")))
+			{
+				return Path.Combine(dir.FullName, "stubs");
+			}
+		}
+		throw new DirectoryNotFoundException("stubs");
+	}
+}

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using SolneRen;
@@ -202,6 +204,38 @@ public sealed class Harness : IDisposable
 		// Frees the named mutex of that Main, so that the next Main of this process starts.
 		GC.Collect();
 		GC.WaitForPendingFinalizers();
+	}
+
+	/// <summary>
+	/// Writes a zip of the named entries, each holding its own file name; an entry named "gz:NAME"
+	/// is stored as NAME, gzip-compressed.
+	/// </summary>
+	public static string MakeZip(string path, params string[] entries)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile())
+		{
+			foreach (string entry in entries)
+			{
+				string name = entry.StartsWith("gz:") ? entry.Substring(3) : entry;
+				zip.AddEntry(name, entry.StartsWith("gz:") ? Gzip(Path.GetFileName(name)) : Encoding.ASCII.GetBytes(Path.GetFileName(name)));
+			}
+			zip.Save(path);
+		}
+		return path;
+	}
+
+	public static byte[] Gzip(string text)
+	{
+		using (MemoryStream memory = new MemoryStream())
+		{
+			using (GZipStream gzip = new GZipStream(memory, CompressionMode.Compress))
+			{
+				byte[] bytes = Encoding.ASCII.GetBytes(text);
+				gzip.Write(bytes, 0, bytes.Length);
+			}
+			return memory.ToArray();
+		}
 	}
 
 	private static string FindStubs()

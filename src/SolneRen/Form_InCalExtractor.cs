@@ -522,7 +522,7 @@ public class Form_InCalExtractor : Form
 		// The temp support folders live under the current directory, as the zip extraction writes
 		// them.
 		string text = Directory.GetCurrentDirectory();
-		text = text + "\\" + strPath;
+		text = Path.Combine(text, strPath);
 		string[] array = new string[1] { "" };
 		if (Directory.Exists(text))
 		{
@@ -1092,7 +1092,7 @@ public class Form_InCalExtractor : Form
 					}
 					break;
 				}
-				origDir = "Capture_Files\\PGA\\ESDN\\CALIBRATE\\10\\PCATS";
+				origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "10", "PCATS");
 				if (Directory.Exists(origDir))
 				{
 					array = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
@@ -1112,11 +1112,11 @@ public class Form_InCalExtractor : Form
 				}
 				else
 				{
-					origDir = "Capture_Files\\PGA\\ESDN\\CALIBRATE\\112\\MPC3331";
+					origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "112", "MPC3331");
 					if (Directory.Exists(origDir))
 					{
 						string[] array4 = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
-						origDir = "Capture_Files\\PGA\\ESDN\\CALIBRATE\\113\\HMI401";
+						origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "113", "HMI401");
 						string[] array5 = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
 						array = ConcatenateArrays(array4, array5) as string[];
 					}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -37,7 +38,13 @@ public sealed class Harness : IDisposable
 
 	public Form_InCalExtractor Form;
 
-	private readonly Thread ui;
+	/// <summary>
+	/// Mono posts every WebClient event to the first UI thread of the process, so each Main runs
+	/// on that one thread, in turn.
+	/// </summary>
+	private static readonly BlockingCollection<Action> uiThread = StartUiThread();
+
+	private readonly ManualResetEvent mainReturned = new ManualResetEvent(false);
 
 	private bool running = true;
 
@@ -52,9 +59,17 @@ public sealed class Harness : IDisposable
 
 	private Harness()
 	{
-		ui = new Thread(() => typeof(Form_InCalExtractor).Assembly.EntryPoint.Invoke(null, null));
-		ui.SetApartmentState(ApartmentState.STA);
-		ui.Start();
+		uiThread.Add(() =>
+		{
+			try
+			{
+				typeof(Form_InCalExtractor).Assembly.EntryPoint.Invoke(null, null);
+			}
+			finally
+			{
+				mainReturned.Set();
+			}
+		});
 		new Thread(AnswerMessageBoxes) { IsBackground = true }.Start();
 	}
 
@@ -78,13 +93,14 @@ public sealed class Harness : IDisposable
 		return harness;
 	}
 
-	public bool Exited => !ui.IsAlive;
+	public bool Exited => mainReturned.WaitOne(0);
 
 	public static void Server(bool on)
 	{
 		if (on && server == null)
 		{
-			server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(Stubs, "webincal_server.py")}\" \"{ServerFolder}\" 8470") { UseShellExecute = false });
+			server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(Stubs, "webincal_server.py")}\" \"{ServerFolder}\" 8470") { UseShellExecute = false, RedirectStandardError = true });
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) => Server(false);
 			Thread.Sleep(1000);
 		}
 		else if (!on && server != null)
@@ -195,11 +211,11 @@ public sealed class Harness : IDisposable
 
 	public void Dispose()
 	{
-		if (ui.IsAlive && Form != null && !Form.IsDisposed)
+		if (!Exited && Form != null && !Form.IsDisposed)
 		{
 			Form.BeginInvoke((Action)Form.Close);
 		}
-		ui.Join(30000);
+		mainReturned.WaitOne(30000);
 		running = false;
 		// Frees the named mutex of that Main, so that the next Main of this process starts.
 		GC.Collect();
@@ -208,7 +224,7 @@ public sealed class Harness : IDisposable
 
 	/// <summary>
 	/// Writes a zip of the named entries, each holding its own file name; an entry named "gz:NAME"
-	/// is stored as NAME, gzip-compressed.
+	/// is stored as NAME, gzip-compressed; a ".bin" entry holds 64 KB that do not compress.
 	/// </summary>
 	public static string MakeZip(string path, params string[] entries)
 	{
@@ -218,11 +234,18 @@ public sealed class Harness : IDisposable
 			foreach (string entry in entries)
 			{
 				string name = entry.StartsWith("gz:") ? entry.Substring(3) : entry;
-				zip.AddEntry(name, entry.StartsWith("gz:") ? Gzip(Path.GetFileName(name)) : Encoding.ASCII.GetBytes(Path.GetFileName(name)));
+				zip.AddEntry(name, entry.StartsWith("gz:") ? Gzip(Path.GetFileName(name)) : name.EndsWith(".bin") ? Filler() : Encoding.ASCII.GetBytes(Path.GetFileName(name)));
 			}
 			zip.Save(path);
 		}
 		return path;
+	}
+
+	private static byte[] Filler()
+	{
+		byte[] bytes = new byte[65536];
+		new Random(1).NextBytes(bytes);
+		return bytes;
 	}
 
 	public static byte[] Gzip(string text)
@@ -236,6 +259,21 @@ public sealed class Harness : IDisposable
 			}
 			return memory.ToArray();
 		}
+	}
+
+	private static BlockingCollection<Action> StartUiThread()
+	{
+		BlockingCollection<Action> work = new BlockingCollection<Action>();
+		Thread thread = new Thread(() =>
+		{
+			foreach (Action action in work.GetConsumingEnumerable())
+			{
+				action();
+			}
+		}) { IsBackground = true };
+		thread.SetApartmentState(ApartmentState.STA);
+		thread.Start();
+		return work;
 	}
 
 	private static string FindStubs()

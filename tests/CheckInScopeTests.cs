@@ -46,6 +46,8 @@ public class CheckInScopeTests
 		Assert.Equal(new[] { "30.a.DFA", "112.a.DFA" }, Global_Variable.DeviceId);
 		// Plain, for a device that does not need it: taken as it is.
 		Assert.Equal(plain30, Scope(plain30, Engineering));
+		// Only a download clears the skipped names.
+		Global_Variable.DeviceId.Clear();
 	}
 
 	private static string Write(string folder, string name, byte[] data)

@@ -57,9 +57,9 @@ public sealed class Harness : IDisposable
 		Sh("make_updater.sh", Path.Combine(Stubs, "broadcast.txt"), Path.Combine(ServerFolder, "Updater.txt"));
 	}
 
-	private Harness()
+	private Harness(bool ownThread)
 	{
-		uiThread.Add(() =>
+		Action main = () =>
 		{
 			try
 			{
@@ -69,16 +69,27 @@ public sealed class Harness : IDisposable
 			{
 				mainReturned.Set();
 			}
-		});
+		};
+		if (ownThread)
+		{
+			Thread thread = new Thread(() => main());
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+		}
+		else
+		{
+			uiThread.Add(main);
+		}
 		new Thread(AnswerMessageBoxes) { IsBackground = true }.Start();
 	}
 
 	/// <summary>
-	/// Runs Main and waits until the main window has loaded, or Main has returned.
+	/// Runs Main and waits until the main window has loaded, or Main has returned. A Main that
+	/// ends its thread's message loop by Exit runs on a thread of its own.
 	/// </summary>
-	public static Harness Start(Func<string, string> answer = null)
+	public static Harness Start(Func<string, string> answer = null, bool ownThread = false)
 	{
-		Harness harness = new Harness();
+		Harness harness = new Harness(ownThread);
 		if (answer != null)
 		{
 			harness.Answer = answer;
@@ -264,8 +275,12 @@ public sealed class Harness : IDisposable
 	private static BlockingCollection<Action> StartUiThread()
 	{
 		BlockingCollection<Action> work = new BlockingCollection<Action>();
+		ManualResetEvent ready = new ManualResetEvent(false);
 		Thread thread = new Thread(() =>
 		{
+			// Binds Mono's posting of WebClient events to this thread.
+			_ = new WindowsFormsSynchronizationContext();
+			ready.Set();
 			foreach (Action action in work.GetConsumingEnumerable())
 			{
 				action();
@@ -273,6 +288,7 @@ public sealed class Harness : IDisposable
 		}) { IsBackground = true };
 		thread.SetApartmentState(ApartmentState.STA);
 		thread.Start();
+		ready.WaitOne();
 		return work;
 	}
 

@@ -53,6 +53,7 @@ public sealed class Harness : IDisposable
 		// The tools' registry lives in this run's own folder.
 		Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
 		Directory.CreateDirectory(ServerFolder);
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => Server(false);
 		Sh("install.sh", Bin, Tools);
 		Sh("make_updater.sh", Path.Combine(Stubs, "broadcast.txt"), Path.Combine(ServerFolder, "Updater.txt"));
 	}
@@ -87,13 +88,9 @@ public sealed class Harness : IDisposable
 	/// Runs Main and waits until the main window has loaded, or Main has returned. A Main that
 	/// ends its thread's message loop by Exit runs on a thread of its own.
 	/// </summary>
-	public static Harness Start(Func<string, string> answer = null, bool ownThread = false)
+	public static Harness Start(bool ownThread = false)
 	{
 		Harness harness = new Harness(ownThread);
-		if (answer != null)
-		{
-			harness.Answer = answer;
-		}
 		harness.WaitFor(() => harness.Exited || (harness.Form = OpenForms().OfType<Form_InCalExtractor>().FirstOrDefault())?.IsHandleCreated == true);
 		if (!harness.Exited)
 		{
@@ -111,7 +108,6 @@ public sealed class Harness : IDisposable
 		if (on && server == null)
 		{
 			server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(Stubs, "webincal_server.py")}\" \"{ServerFolder}\" 8470") { UseShellExecute = false, RedirectStandardError = true });
-			AppDomain.CurrentDomain.ProcessExit += (sender, e) => Server(false);
 			Thread.Sleep(1000);
 		}
 		else if (!on && server != null)

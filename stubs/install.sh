@@ -52,7 +52,7 @@ cat > "$prog/BSETTINGS.xml" <<XML
     <Model Name="Consumer 28" DeviceId="28" />
     <Model Name="Consumer 30" DeviceId="30" />
     <Model Name="Commercial 10" DeviceId="10" />
-    <Model Name="BPU 112" DeviceId="112" />
+    <Model Name="Commercial 110" DeviceId="110" />
   </Models>
 </BSETTINGS>
 XML

@@ -70,6 +70,8 @@ public class MenuTests
 		h.Form.BeginInvoke((Action)(() => h.Field<ToolStripMenuItem>("aboutToolStripMenuItem").PerformClick()));
 		Form about = null;
 		h.WaitFor(() => (about = Harness.OpenForms().FirstOrDefault(f => f is AboutForm && f.Visible)) != null);
+		// The name shows its "&" rather than taking it as a mnemonic.
+		Assert.Contains(about.Controls.OfType<Label>(), l => l.Text.Contains("Downloader & Extractor") && !l.UseMnemonic);
 		about.BeginInvoke((Action)about.Close);
 		h.WaitFor(() => !about.Visible);
 		return about;

@@ -19,7 +19,7 @@ public class StartTests
 		using Harness h = Harness.Start();
 		Assert.True(h.HasMessage("no device are connected"));
 		Assert.False(h.Exited);
-		Assert.Equal(new object[] { "ALL", "CONSUMER", "COMMERCIAL", "Consumer 28", "Consumer 30", "Commercial 10", "BPU 112" }, h.Do(() => h.Field<ComboBox>("ComboBox_ModelSelectDropDown").Items.Cast<object>().ToArray()));
+		Assert.Equal(new object[] { "ALL", "CONSUMER", "COMMERCIAL", "Consumer 28", "Consumer 30", "Commercial 10", "Commercial 110" }, h.Do(() => h.Field<ComboBox>("ComboBox_ModelSelectDropDown").Items.Cast<object>().ToArray()));
 		Assert.Equal(Path.Combine(Harness.Tools, "ESDN"), h.Do(() => h.Field<TextBox>("User_Path").Text));
 		Assert.Single(h.Messages);
 	}

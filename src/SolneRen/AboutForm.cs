@@ -18,6 +18,7 @@ public class AboutForm : Form
 		Label label = new Label();
 		Button button = new Button();
 		label.AutoSize = true;
+		label.UseMnemonic = false;
 		label.Location = new Point(20, 20);
 		label.Text = strProductName + "\n\nVersion V16.0";
 		button.DialogResult = DialogResult.OK;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using SolneRen;
 using Xunit;
 
 namespace Tests;
@@ -22,6 +23,7 @@ public class OfflineExtractionTests
 		string.Format(Support, "10/PCATS") + "10.pcats.DFA",
 		string.Format(Support, "10/PCATS") + "10.pcats.SRV",
 		string.Format(Support, "10/PCATS") + "10.pcats.cap",
+		string.Format(Support, "10/PCATS") + "pcats.cap",
 		string.Format(Support, "112/MPC3331") + "112.mpc.DFA",
 		string.Format(Support, "112/MPC3331") + "112.mpc.cap",
 		string.Format(Support, "113/HMI401") + "113.hmi.cap"
@@ -34,9 +36,10 @@ public class OfflineExtractionTests
 	{
 		void Holds(string folder, params string[] files) => Assert.Equal(files.OrderBy(f => f), Directory.GetFiles(Path.Combine(Harness.Tools, folder)).Select(Path.GetFileName).OrderBy(f => f));
 		Holds("TorraNia/Data", "28.m28.DFA", "28.m28.SRV", "30.m30.DFA", "10.pcats.DFA", "10.pcats.SRV", "112.mpc.DFA");
-		Holds("TorraNia/Simulator", "30.m30.CAP", "10.pcats.cap", "112.mpc.cap", "113.hmi.cap");
+		Holds("TorraNia/Simulator", "30.m30.CAP", "10.pcats.cap", "pcats.cap", "112.mpc.cap", "113.hmi.cap");
 		Holds("ATS/Data", "10.pcats.DFA", "10.pcats.SRV");
-		Holds("ATS/Simulator", "10.pcats.cap");
+		// Capture files are copied whatever their names.
+		Holds("ATS/Simulator", "10.pcats.cap", "pcats.cap");
 		Holds("BPU/Data", "112.mpc.DFA");
 		Holds("BPU/Simulator", "112.mpc.cap", "113.hmi.cap");
 		Holds("Eng/Data", "28.m28.DFA", "30.m30.DFA", "10.pcats.DFA", "112.mpc.DFA");
@@ -90,6 +93,19 @@ public class OfflineExtractionTests
 			Assert.True(h.HasMessage("InCal extraction process completed successfully."));
 			Assert.All(Package, entry => Assert.True(File.Exists(Path.Combine(target, entry.Replace("gz:", "")))));
 			AssertCopiedToTools();
+
+			// A package with capture files for device 112 alone, on a machine that never had
+			// any for 113.
+			Directory.Delete(Form_InCalExtractor.strCAP_Files_folder, true);
+			ClearTools();
+			lock (h.Messages)
+			{
+				h.Messages.Clear();
+			}
+			h.Do(() => h.Field<TextBox>("TextBox__InCalZipfile_Path").Text = Harness.MakeZip(Path.Combine(Harness.Root, "offline", "112.zip"), Package[0], string.Format(Support, "112/MPC3331") + "112.mpc.cap"));
+			h.Click("button_Extract_InCal");
+			Assert.True(h.HasMessage("InCal extraction process completed successfully."));
+			Assert.True(File.Exists(Path.Combine(Harness.Tools, "BPU/Simulator/112.mpc.cap")));
 		}
 		finally
 		{
@@ -117,5 +133,24 @@ public class OfflineExtractionTests
 		h.Click("button_Extract_InCal");
 		Assert.True(h.HasMessage("Invalid InCal zip file."));
 		Assert.False(Directory.Exists(Path.Combine(folder, "PGA", "ESDN")));
+		// A folder in the place of the package's last file makes its extraction fail.
+		Directory.CreateDirectory(Path.Combine(folder, Package.Last()));
+		h.Do(() => h.Field<TextBox>("TextBox__InCalZipfile_Path").Text = zip);
+		h.Click("button_Extract_InCal");
+		Assert.False(h.HasMessage("InCal extraction process completed successfully."));
+		// A tool whose Paths key is gone fails the copy.
+		h.Do(() => h.Field<TextBox>("User_Path").Text = Directory.CreateDirectory(Path.Combine(folder, "free")).FullName);
+		Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\Wow6432Node\\Torlalor\\TorraNiaATS\\BServer\\Paths");
+		try
+		{
+			h.Click("button_Extract_InCal");
+			Assert.True(h.HasMessage("Copying terminated as Support files path not found : TorraNiaATS Data"));
+			Assert.True(h.HasMessage("Please contact TorraNia Support team or Distributor"));
+			Assert.False(h.HasMessage("InCal extraction process completed successfully."));
+		}
+		finally
+		{
+			Harness.Sh("install.sh", Harness.Bin, Harness.Tools);
+		}
 	}
 }

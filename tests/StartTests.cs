@@ -25,6 +25,27 @@ public class StartTests
 	}
 
 	[Fact]
+	public void StartGoesOnWhenTheLogCannotBeWritten()
+	{
+		// A folder in the log file's place makes every write to the log fail.
+		string log = Path.Combine(Harness.Bin, "InCalUtilityLog.log");
+		File.Delete(log);
+		Directory.CreateDirectory(log);
+		try
+		{
+			Harness.Server(true);
+			using Harness h = Harness.Start();
+			// Each failed write shows its message, and the start goes on to the model list.
+			h.WaitFor(() => h.Do(() => h.Field<ComboBox>("ComboBox_ModelSelectDropDown").Items.Count) == 7);
+			Assert.True(h.HasMessage("Exception thrown while extracting zip file"));
+		}
+		finally
+		{
+			Directory.Delete(log);
+		}
+	}
+
+	[Fact]
 	public void BroadcastMessageIsShownInRed()
 	{
 		Harness.Server(true);

@@ -673,12 +673,11 @@ public class Form_InCalExtractor : Form
 		}
 		string destinationFilePath = User_Path.Text;
 		int length = destinationFilePath.Length;
-		// This turns a bare drive root into "X:". For example, "D:\" becomes "D:", so
-		// strInCalDrive is "D:\" and the target is "D:\PGA".
-		if (destinationFilePath.Substring(length - 2, 2).Contains("\\"))
+		// This drops a trailing backslash. For example, "D:\" becomes "D:", so strInCalDrive is
+		// "D:\" and the target is "D:\PGA".
+		if (destinationFilePath.EndsWith("\\"))
 		{
-			destinationFilePath = destinationFilePath.Remove(length - 2, 2);
-			destinationFilePath += ":";
+			destinationFilePath = destinationFilePath.Remove(length - 1, 1);
 		}
 		strInCalDrive = destinationFilePath + "\\";
 		destinationFilePath += "\\PGA";
@@ -702,11 +701,14 @@ public class Form_InCalExtractor : Form
 		MsgFor_StatusAndLog("Extracting Zip file to : " + destinationFilePath + " - IN PROGRESS…", Message_Update.STATUS_VIEW);
 		if (iHaveZipFileCheck.Checked)
 		{
-			InCal_ZipFile_Extraction(TextBox__InCalZipfile_Path.Text, strInCalDrive);
+			if (!InCal_ZipFile_Extraction(TextBox__InCalZipfile_Path.Text, strInCalDrive))
+			{
+				return false;
+			}
 		}
-		else
+		else if (!InCal_ZipFile_Extraction("", strInCalDrive))
 		{
-			InCal_ZipFile_Extraction("", strInCalDrive);
+			return false;
 		}
 		MsgFor_StatusAndLog("InCal extraction to : " + destinationFilePath + " SUCCESSFUL", Message_Update.STATUS_VIEW);
 		MsgFor_StatusAndLog("InCal Extraction Destination Directory: " + destinationFilePath, Message_Update.LOG_FILE);
@@ -916,7 +918,8 @@ public class Form_InCalExtractor : Form
 		catch (Exception ex)
 		{
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.LOG_FILE);
+			// The log file itself failed, so the reason goes to the status view only.
+			MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.STATUS_VIEW);
 		}
 	}
 
@@ -940,19 +943,21 @@ public class Form_InCalExtractor : Form
 	private bool Copy_SRV_DFA_AND_Capture_Files_To_SharedData_folders()
 	{
 		label2.Text = Resources.CopyingSupportFiles;
-		Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.TORRANIA_GROUP);
-		Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.TORRANIA_ATS);
-		Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.ENGINEERING);
-		Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.TORRANIA_BPU);
-		return true;
+		// Every installed tool is tried; one that fails makes the whole copy fail.
+		bool result = Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.TORRANIA_GROUP);
+		result &= Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.TORRANIA_ATS);
+		result &= Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.ENGINEERING);
+		result &= Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup.TORRANIA_BPU);
+		return result;
 	}
 
-	private void Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup iETool)
+	private bool Is_ETool_Installed_Than_Copy_SupportFiles(EtoolsGroup iETool)
 	{
 		if (bETools_Installed[(int)iETool])
 		{
-			Copy_SRV_DFA_And_Capture_Files(iETool);
+			return Copy_SRV_DFA_And_Capture_Files(iETool);
 		}
+		return true;
 	}
 
 	private bool Copy_SRV_DFA_And_Capture_Files(EtoolsGroup iETools)
@@ -981,7 +986,7 @@ public class Form_InCalExtractor : Form
 			name2 = "Eng Data";
 			// The engineering data folder is stored globally because the copy loop uses it to
 			// reset its destination after each file.
-			Global_Variable.strEngDatadir = (string)registryKey.GetValue(name2);
+			Global_Variable.strEngDatadir = (string)registryKey?.GetValue(name2);
 			break;
 		}
 		// A tool whose Paths key is missing is reported, and copying for it is skipped.
@@ -1117,7 +1122,7 @@ public class Form_InCalExtractor : Form
 					{
 						string[] array4 = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
 						origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "113", "HMI401");
-						string[] array5 = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
+						string[] array5 = (Directory.Exists(origDir) ? Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories) : new string[0]);
 						array = ConcatenateArrays(array4, array5) as string[];
 					}
 				}
@@ -1179,7 +1184,8 @@ public class Form_InCalExtractor : Form
 						FileInfo fileInfo6 = new FileInfo(text2);
 						fileName = fileInfo6.Name;
 						// Capture files are copied as they are, with no scope check.
-						text = ((!(origDir == "Capture_Files")) ? CheckInScope(fileName, fileInfo6.FullName.ToString(), iETools) : text2);
+						// origDir is the capture folder or, for ATS and BPU, a folder under it.
+						text = ((!origDir.StartsWith(strCAP_Files_folder)) ? CheckInScope(fileName, fileInfo6.FullName.ToString(), iETools) : text2);
 						if (!(text != ""))
 						{
 							result = false;
@@ -1470,7 +1476,7 @@ public class Form_InCalExtractor : Form
 			// own entry count drives progress.
 			return InCal_ZipFile_ExtractionUsingThread(strSourcePath, strDestinationPath);
 		}
-		return true;
+		return !m_DownloadFile_List.Contains(0);
 	}
 
 	public void WorkerThreadDownloadInCal_ZipFile_Extraction(object objThread)
@@ -1521,7 +1527,7 @@ public class Form_InCalExtractor : Form
 					if (!IsEntryWithinFolder(strDestinationPath, text))
 					{
 						MsgFor_StatusAndLog("Skipped zip entry outside extraction folder: " + text, Message_Update.LOG_FILE);
-						FilesExtracted++;
+						Interlocked.Increment(ref FilesExtracted);
 						continue;
 					}
 					// For group downloads, every entry is also written into the staging folder for
@@ -1533,10 +1539,13 @@ public class Form_InCalExtractor : Form
 						{
 							string text2 = m_strDownloadFullPath + "\\" + strSelectedModelName + "\\" + text;
 							text2 = text2.Replace("/", "\\");
-							if (!Find_file(text2))
+							lock (locker)
 							{
-								item.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
-								item.Extract(m_strDownloadFullPath + "\\" + strSelectedModelName);
+								if (!Find_file(text2))
+								{
+									item.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
+									item.Extract(m_strDownloadFullPath + "\\" + strSelectedModelName);
+								}
 							}
 						}
 						else
@@ -1568,7 +1577,7 @@ public class Form_InCalExtractor : Form
 							text3 = text3.Replace("/", "\\");
 							if (Find_file(text3) && FileIsLocked(text3))
 							{
-								FilesExtracted++;
+								Interlocked.Increment(ref FilesExtracted);
 								flag = true;
 							}
 						}
@@ -1579,7 +1588,7 @@ public class Form_InCalExtractor : Form
 						// counted.
 						if (text.ToUpper().EndsWith(strFileType_DBFile))
 						{
-							FilesExtracted++;
+							Interlocked.Increment(ref FilesExtracted);
 							continue;
 						}
 						// ESDNINFO.DAT and the release spreadsheet are shared by every package.
@@ -1596,14 +1605,14 @@ public class Form_InCalExtractor : Form
 								text4 = text4.Replace("/", "\\");
 								if (Find_file(text4) && FileIsLocked(text4))
 								{
-									FilesExtracted++;
+									Interlocked.Increment(ref FilesExtracted);
 									flag = true;
 								}
 								if (!flag)
 								{
 									item.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
 									item.Extract(strDestinationPath);
-									FilesExtracted++;
+									Interlocked.Increment(ref FilesExtracted);
 									flag = true;
 								}
 							}
@@ -1622,7 +1631,7 @@ public class Form_InCalExtractor : Form
 					{
 						item.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
 						item.Extract(strDestinationPath);
-						FilesExtracted++;
+						Interlocked.Increment(ref FilesExtracted);
 					}
 					// Integer percentage of entries handled across all threads. For example, 7 of
 					// 20 gives 35.
@@ -1677,12 +1686,18 @@ public class Form_InCalExtractor : Form
 				}
 				// A failed source still adds an entry, so the wait loop in
 				// InCal_ZipFile_Extraction can finish.
-				m_DownloadFile_List.Add(0);
+				lock (locker)
+				{
+					m_DownloadFile_List.Add(0);
+				}
 				lockTaken3 = false;
 				return lockTaken3;
 			}
 		}
-		m_DownloadFile_List.Add(1);
+		lock (locker)
+		{
+			m_DownloadFile_List.Add(1);
+		}
 		return true;
 	}
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -29,6 +30,13 @@ public class DownloadTests
 		h.Click("btn_DownloadInCal");
 	}
 
+	private static string Status(Harness h) => h.Do(() => h.Field<TextBox>("textBox_Status").Text);
+
+	private static void WaitForAllSizes(Harness h)
+	{
+		h.WaitFor(() => h.Field<Dictionary<string, double>>("m_DeviceIdAllSize_List").Count == h.Field<List<string>>("m_DeviceIdAll_List").Count);
+	}
+
 	[Fact]
 	public void AModelAndAGroupAreDownloadedExtractedAndCopied()
 	{
@@ -58,14 +66,44 @@ public class DownloadTests
 	}
 
 	[Fact]
-	public void DownloadRefusesAMissingFolderAndFallsBackWhenNoPackageIsServed()
+	public void DownloadRefusesAMissingFolderAndReportsWhatFails()
 	{
 		using Harness h = StartOnServerPackages();
 		Download(h, "Consumer 28", Path.Combine(Harness.Root, "download", "missing"));
 		Assert.True(h.HasMessage("Please select a valid path to extract."));
+		// A folder in the place of a package's file makes its extraction fail.
+		string target = Directory.CreateDirectory(Path.Combine(Harness.Root, "download", "blocked")).FullName;
+		Directory.CreateDirectory(Path.Combine(target, Support("28/M28", "28.m28.SRV")));
+		Download(h, "Consumer 28", target);
+		h.WaitFor(() => Status(h).Contains("--- END OF EXTRACTION PROCESS ---"));
+		Assert.Contains("28.zip FAILED", Status(h));
+		Assert.False(h.HasMessage("InCal extraction process completed successfully."));
 		Download(h, "Commercial 10", Harness.Root);
 		Assert.True(h.HasMessage("WebInCal server is currently unavailable"));
 		Assert.True(h.Do(() => h.Field<CheckBox>("iHaveZipFileCheck").Checked));
 		Assert.Equal("Select the downloaded InCal zip File", h.Do(() => h.Field<TextBox>("TextBox__InCalZipfile_Path").Text));
+		// A package that leaves the server after its size was read fails the group's download.
+		WaitForAllSizes(h);
+		File.Delete(Path.Combine(Harness.ServerFolder, "31.zip"));
+		h.Do(() => h.Field<CheckBox>("iHaveZipFileCheck").Checked = false);
+		Download(h, "CONSUMER", target);
+		h.WaitFor(() => Status(h).Contains("WebInCal downloaded FAILED"));
+		Assert.False(h.HasMessage("InCal extraction process completed successfully."));
+	}
+
+	[Fact]
+	public void ADownloadAfterTheWatchdogFiredGoesThrough()
+	{
+		using Harness h = StartOnServerPackages();
+		WaitForAllSizes(h);
+		string target = Directory.CreateDirectory(Path.Combine(Harness.Root, "download", "stalled")).FullName;
+		// A server that stops answering stalls the download until the 30-second watchdog fires.
+		Harness.PauseServer(true);
+		Download(h, "Consumer 28", target);
+		h.WaitForMessage("Internet connection is not available. Download operation is aborted.");
+		Harness.PauseServer(false);
+		h.Do(() => h.Field<CheckBox>("iHaveZipFileCheck").Checked = false);
+		Download(h, "Consumer 28", target);
+		h.WaitForMessage("InCal extraction process completed successfully.");
 	}
 }

@@ -118,6 +118,14 @@ public sealed class Harness : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// Stops the stand-in server from answering, or lets it go on.
+	/// </summary>
+	public static void PauseServer(bool pause)
+	{
+		Process.Start("kill", (pause ? "-STOP " : "-CONT ") + server.Id).WaitForExit();
+	}
+
 	public static void Sh(string script, params string[] args)
 	{
 		Process process = Process.Start(new ProcessStartInfo("bash", $"\"{Path.Combine(Stubs, script)}\" " + string.Join(" ", args.Select(a => $"\"{a}\""))) { UseShellExecute = false });

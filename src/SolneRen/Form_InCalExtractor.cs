@@ -2470,9 +2470,12 @@ public class Form_InCalExtractor : Form
 	private double GetZipFileSize(string strRef_Name)
 	{
 		double result = -1.0;
-		if (m_DeviceIdAllSize_List != null && !m_DeviceIdAllSize_List.TryGetValue(strRef_Name, out result))
+		lock (locker)
 		{
-			result = -1.0;
+			if (m_DeviceIdAllSize_List != null && !m_DeviceIdAllSize_List.TryGetValue(strRef_Name, out result))
+			{
+				result = -1.0;
+			}
 		}
 		return result;
 	}
@@ -2513,6 +2516,7 @@ public class Form_InCalExtractor : Form
 		{
 			TotalByteReceived = 0.0;
 			m_nCurrentDownloadCount = 0;
+			bDownloadWasSuccessful = true;
 			Global_Variable.DeviceId.Clear();
 			if (!string.IsNullOrEmpty(m_strAccessToken))
 			{
@@ -2630,7 +2634,7 @@ public class Form_InCalExtractor : Form
 			{
 				fileSize = GetFileSizeFromCoW(coW.Get_GlobalAPI_URL(m_bCOWProductionServerFlag) + "?deviceid=" + m_DeviceIdAll_List.ElementAt(list[i]), m_strAccessToken);
 			}
-			// The size threads share one Dictionary, which does not take concurrent adds.
+			// The size threads share one Dictionary, which does not take concurrent adds or reads.
 			lock (locker)
 			{
 				m_DeviceIdAllSize_List.Add(m_DeviceIdAll_List.ElementAt(list[i]), fileSize);
@@ -2647,8 +2651,8 @@ public class Form_InCalExtractor : Form
 		lblPercentage.Visible = false;
 		statusBarDownalodInfo.Visible = false;
 		MessageBox.Show(Resources.InternateConnectionIsNotAvailable, Resources.InCalDownloaderAndExtractor, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-		// The next completion event sees this flag and takes the abort path instead of counting a
-		// finished download.
+		// The handlers are unhooked below, so no completion sees this flag. The next download sets
+		// it back before it starts.
 		bDownloadWasSuccessful = false;
 		bIsDownloadInprogress = false;
 		btn_DownloadInCal.Enabled = true;
@@ -2671,7 +2675,9 @@ public class Form_InCalExtractor : Form
 		// The header at index 5 holds this client's slot number, set as "DeviceID" when the
 		// download was started.
 		string[] values = ((WebClient)sender).Headers.GetValues(5);
-		if (bDownloadWasSuccessful)
+		// A package whose size request found none (0 MB) is expected to fail here and is dropped
+		// at validation. Any other failed download fails the run.
+		if (bDownloadWasSuccessful && (e.Error == null || GetZipFileSize(GetDeviceID(m_GlobalAPI_Download_URL_With_ParameterList.ElementAt(int.Parse(values[0])))) == 0.0))
 		{
 			// Each completed download only increments the counter until the last one arrives. The
 			// final completion stops the watchdog and starts extraction of all packages.

@@ -1953,7 +1953,7 @@ public class Form_InCalExtractor : Form
 		text = text.Replace("V", "");
 		if (double.Parse(text, CultureInfo.InvariantCulture) >= 8.0)
 		{
-			bVersionBelow8point5 = false;
+			bVersionBelow8point5 &= double.Parse(text, CultureInfo.InvariantCulture) < 8.5;
 			return true;
 		}
 		// For tools below 8.0, a nonzero Bravo version above 1592 also counts as compatible. Only

@@ -108,9 +108,9 @@ namespace U3F9HNn3AQRyJRcEN7
                         break;
                     }
                     memoryStream.Write(buffer, 0, num2);
-                    // Holds this chunk's byte count, not a running total. The same args object is
-                    // reused for every event.
-                    byteArgsEventArgs.downloaded = num2;
+                    // The running total of bytes read. The same args object is reused for every
+                    // event.
+                    byteArgsEventArgs.downloaded += num2;
                     byteArgsEventArgs.total = num;
                     bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
                     if (bytesDownloadedEventHandler != null)

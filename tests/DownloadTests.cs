@@ -48,10 +48,7 @@ public class DownloadTests
 		Assert.True(File.Exists(Path.Combine(target, Support("28/M28", "28.m28.SRV"))));
 		Assert.Equal(Harness.Gzip("28.m28.DFA"), File.ReadAllBytes(Path.Combine(Harness.Tools, "TorraNia/Data/28.m28.DFA")));
 
-		lock (h.Messages)
-		{
-			h.Messages.Clear();
-		}
+		h.ClearMessages();
 		target = Directory.CreateDirectory(Path.Combine(Harness.Root, "download", "group")).FullName;
 		Download(h, "CONSUMER", target);
 		h.WaitForMessage("InCal extraction process completed successfully.");

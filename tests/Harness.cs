@@ -189,6 +189,14 @@ public sealed class Harness : IDisposable
 		}
 	}
 
+	public void ClearMessages()
+	{
+		lock (Messages)
+		{
+			Messages.Clear();
+		}
+	}
+
 	public static List<Form> OpenForms()
 	{
 		try

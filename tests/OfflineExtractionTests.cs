@@ -98,10 +98,7 @@ public class OfflineExtractionTests
 			// any for 113.
 			Directory.Delete(Form_InCalExtractor.strCAP_Files_folder, true);
 			ClearTools();
-			lock (h.Messages)
-			{
-				h.Messages.Clear();
-			}
+			h.ClearMessages();
 			h.Do(() => h.Field<TextBox>("TextBox__InCalZipfile_Path").Text = Harness.MakeZip(Path.Combine(Harness.Root, "offline", "112.zip"), Package[0], string.Format(Support, "112/MPC3331") + "112.mpc.cap"));
 			h.Click("button_Extract_InCal");
 			Assert.True(h.HasMessage("InCal extraction process completed successfully."));

@@ -18,7 +18,6 @@ using InCal_Extractor_Wrapper;
 using SolneRen.Properties;
 using Lockdll;
 using Microsoft.Win32;
-using U3F9HNn3AQRyJRcEN7;
 using WebDownload;
 
 namespace SolneRen;

@@ -1,23 +1,9 @@
 using System;
 using System.IO;
-using System.Windows.Forms;
-using System.Runtime.InteropServices;
-using System.Collections.Generic;
 using System.Threading;
 using System.Net;
-using System.IO.Compression;
-using System.Security.Cryptography;
-using System.Collections.Concurrent;
 
-using Ionic.Zip;
-
-using InCal_Extractor_Wrapper;
-
-
-
-
-
-namespace U3F9HNn3AQRyJRcEN7
+namespace WebDownload
 {
     internal class WebDownloader
     {
@@ -139,23 +125,6 @@ namespace U3F9HNn3AQRyJRcEN7
             {
                 return false;
             }
-        }
-    }
-}
-namespace App.Network
-{
-
-    internal class ConnectionChecker
-    {
-
-        [DllImport("wininet.dll", EntryPoint = "InternetGetConnectedState")]
-        private static extern bool InternetGetConnectedState(out int p0, int p1);
-
-        public static bool IsConnected()
-        {
-            // The connection flags are discarded and the reserved argument must be 0.
-            int i = 0;
-            return InternetGetConnectedState(out i, 0);
         }
     }
 }

@@ -1502,19 +1502,9 @@ public class Form_InCalExtractor : Form
 				}
 				else
 				{
-					object obj = locker;
-					bool lockTaken = false;
-					try
+					lock (locker)
 					{
-						Monitor.Enter(obj, ref lockTaken);
 						MsgFor_StatusAndLog("InCal Extraction Source Directory: " + strSourcePath, Message_Update.LOG_FILE);
-					}
-					finally
-					{
-						if (lockTaken)
-						{
-							Monitor.Exit(obj);
-						}
 					}
 				}
 				foreach (ZipEntry item in zipFile)
@@ -1595,11 +1585,8 @@ public class Form_InCalExtractor : Form
 						// the same file at once. A copy held open elsewhere is skipped.
 						if (text.ToUpper().EndsWith("ESDNINFO.DAT") || text.EndsWith(strControlSoftwareUpdateFileName))
 						{
-							object obj2 = locker;
-							bool lockTaken2 = false;
-							try
+							lock (locker)
 							{
-								Monitor.Enter(obj2, ref lockTaken2);
 								string text4 = strDestinationPath + text;
 								text4 = text4.Replace("/", "\\");
 								if (Find_file(text4) && FileIsLocked(text4))
@@ -1613,13 +1600,6 @@ public class Form_InCalExtractor : Form
 									item.Extract(strDestinationPath);
 									Interlocked.Increment(ref FilesExtracted);
 									flag = true;
-								}
-							}
-							finally
-							{
-								if (lockTaken2)
-								{
-									Monitor.Exit(obj2);
 								}
 							}
 						}
@@ -1669,19 +1649,9 @@ public class Form_InCalExtractor : Form
 			catch (Exception ex)
 			{
 				MsgFor_StatusAndLog("InCal extraction to : " + strSourcePath + " FAILED", Message_Update.STATUS_VIEW);
-				object obj3 = locker;
-				bool lockTaken3 = false;
-				try
+				lock (locker)
 				{
-					Monitor.Enter(obj3, ref lockTaken3);
 					Do_While_Exception(ex);
-				}
-				finally
-				{
-					if (lockTaken3)
-					{
-						Monitor.Exit(obj3);
-					}
 				}
 				// A failed source still adds an entry, so the wait loop in
 				// InCal_ZipFile_Extraction can finish.
@@ -1689,8 +1659,7 @@ public class Form_InCalExtractor : Form
 				{
 					m_DownloadFile_List.Add(0);
 				}
-				lockTaken3 = false;
-				return lockTaken3;
+				return false;
 			}
 		}
 		lock (locker)

@@ -180,9 +180,9 @@ public class Form_InCalExtractor : Form
 	private static EtoolsGroup UtilityLaunchfromGroup = EtoolsGroup.GroupSize;
 
 	/// <summary>
-	/// Indexed by EtoolsGroup value (1–4). Size 5 leaves slot 0 empty.
+	/// Indexed by EtoolsGroup value (1–4). GroupSize (5) slots leave slot 0 empty.
 	/// </summary>
-	private static bool[] bETools_Installed = new bool[5];
+	private static bool[] bETools_Installed = new bool[(int)EtoolsGroup.GroupSize];
 
 	public static string strInCalDrive = "C:\\";
 
@@ -637,19 +637,19 @@ public class Form_InCalExtractor : Form
 	private void List_ETools_on_machin()
 	{
 		AddTo_StatusView("\nTools detected : ");
-		if (bETools_Installed[1])
+		if (bETools_Installed[(int)EtoolsGroup.TORRANIA_GROUP])
 		{
 			List_Torrania_Group();
 		}
-		if (bETools_Installed[2])
+		if (bETools_Installed[(int)EtoolsGroup.TORRANIA_ATS])
 		{
 			AddTo_StatusView("      TorraNia ATS");
 		}
-		if (bETools_Installed[3])
+		if (bETools_Installed[(int)EtoolsGroup.TORRANIA_BPU])
 		{
 			AddTo_StatusView("      TorraNia BPU");
 		}
-		if (bETools_Installed[4])
+		if (bETools_Installed[(int)EtoolsGroup.ENGINEERING])
 		{
 			AddTo_StatusView("      Engineering Tool");
 		}
@@ -1825,11 +1825,11 @@ public class Form_InCalExtractor : Form
 	private bool Find_Utility_Supported_ETools()
 	{
 		// Slots 1–4 follow the EtoolsGroup values; index 0 is unused.
-		bETools_Installed[1] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.TORRANIA_GROUP);
-		bETools_Installed[2] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.TORRANIA_ATS);
-		bETools_Installed[3] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.TORRANIA_BPU);
-		bETools_Installed[4] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.ENGINEERING);
-		if (bETools_Installed[1] || bETools_Installed[2] || bETools_Installed[4] || bETools_Installed[3])
+		bETools_Installed[(int)EtoolsGroup.TORRANIA_GROUP] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.TORRANIA_GROUP);
+		bETools_Installed[(int)EtoolsGroup.TORRANIA_ATS] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.TORRANIA_ATS);
+		bETools_Installed[(int)EtoolsGroup.TORRANIA_BPU] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.TORRANIA_BPU);
+		bETools_Installed[(int)EtoolsGroup.ENGINEERING] = Find_Installed_ETools_From_WindowsRegistry(EtoolsGroup.ENGINEERING);
+		if (bETools_Installed[(int)EtoolsGroup.TORRANIA_GROUP] || bETools_Installed[(int)EtoolsGroup.TORRANIA_ATS] || bETools_Installed[(int)EtoolsGroup.ENGINEERING] || bETools_Installed[(int)EtoolsGroup.TORRANIA_BPU])
 		{
 			return true;
 		}

@@ -440,7 +440,7 @@ public class Form_InCalExtractor : Form
 
 	private void Utility_Launch_Path()
 	{
-		strUtilityPath = Application.StartupPath.ToString();
+		strUtilityPath = Application.StartupPath;
 		MsgFor_StatusAndLog("Gathering information about utility launch location ");
 		// The groups are tried in this order and the first whose "PwrGen Common" path equals the
 		// start-up folder is recorded. If none matches, strUtilityPath is cleared.
@@ -452,8 +452,7 @@ public class Form_InCalExtractor : Form
 
 	private bool Find_from_Windows_Registry(string strRegKey, EtoolsGroup eGroup)
 	{
-		RegistryKey registryKey = null;
-		registryKey = Registry.LocalMachine.OpenSubKey(strRegKey);
+		RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(strRegKey);
 		if (registryKey != null && registryKey.GetValue(strRegEntry_PwrGen_Common) != null)
 		{
 			strEToolPath = (string)registryKey.GetValue(strRegEntry_PwrGen_Common);
@@ -512,7 +511,7 @@ public class Form_InCalExtractor : Form
 		catch (FileNotFoundException ex)
 		{
 			User_Messages("Exception thrown from InCal Exctraction while processing extraction", MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.LOG_FILE);
+			MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 		}
 	}
 
@@ -788,14 +787,11 @@ public class Form_InCalExtractor : Form
 
 	private bool Check_For_Drive_Space(string strDrive, string strZipFile)
 	{
-		long num = 0L;
-		double num2 = 0.0;
-		string text;
 		strDrive = Directory.GetDirectoryRoot(strDrive);
 		DriveInfo driveInfo = new DriveInfo(strDrive);
-		num = driveInfo.AvailableFreeSpace;
-		text = driveInfo.AvailableFreeSpace.ToString();
-		num2 = num;
+		long num = driveInfo.AvailableFreeSpace;
+		string text = driveInfo.AvailableFreeSpace.ToString();
+		double num2 = num;
 		// The unit is chosen by digit count: 10 or more digits gives GB, 7–9 MB, 4–6 KB, fewer
 		// bytes. For example, 5,368,709,120 bytes is shown as 5 GB.
 		if (text.Length >= 10)
@@ -818,7 +814,7 @@ public class Form_InCalExtractor : Form
 		{
 			// Free space must be at least four times the zip size to allow for extraction. For
 			// example, a 500 MB zip needs 2,000 MB free.
-			if (File.Exists(strZipFile) && (double)new FileInfo(strZipFile).Length * 4.0 > num2)
+			if (File.Exists(strZipFile) && new FileInfo(strZipFile).Length * 4.0 > num2)
 			{
 				User_Messages(text, MessagesIcon.ERROR);
 				MsgFor_StatusAndLog(text, Message_Update.BOTH);
@@ -871,7 +867,7 @@ public class Form_InCalExtractor : Form
 		catch (Exception ex)
 		{
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.LOG_FILE);
+			MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 			return 0.0;
 		}
 		return 0.0;
@@ -918,7 +914,7 @@ public class Form_InCalExtractor : Form
 		{
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
 			// The log file itself failed, so the reason goes to the status view only.
-			MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.STATUS_VIEW);
+			MsgFor_StatusAndLog(ex.Message, Message_Update.STATUS_VIEW);
 		}
 	}
 
@@ -1138,8 +1134,8 @@ public class Form_InCalExtractor : Form
 					{
 						FileInfo fileInfo = new FileInfo(text2);
 						fileName = fileInfo.Name;
-						text = CheckInScope(fileName, fileInfo.FullName.ToString(), EtoolsGroup.ENGINEERING);
-						if (!(text != ""))
+						text = CheckInScope(fileName, fileInfo.FullName, EtoolsGroup.ENGINEERING);
+						if (text == "")
 						{
 							result = false;
 							continue;
@@ -1184,8 +1180,8 @@ public class Form_InCalExtractor : Form
 						fileName = fileInfo6.Name;
 						// Capture files are copied as they are, with no scope check.
 						// origDir is the capture folder or, for ATS and BPU, a folder under it.
-						text = ((!origDir.StartsWith(strCAP_Files_folder)) ? CheckInScope(fileName, fileInfo6.FullName.ToString(), iETools) : text2);
-						if (!(text != ""))
+						text = ((!origDir.StartsWith(strCAP_Files_folder)) ? CheckInScope(fileName, fileInfo6.FullName, iETools) : text2);
+						if (text == "")
 						{
 							result = false;
 							continue;
@@ -1214,13 +1210,13 @@ public class Form_InCalExtractor : Form
 		{
 			result = false;
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.LOG_FILE);
+			MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 		}
 		catch (Exception ex2)
 		{
 			result = false;
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog(ex2.Message.ToString(), Message_Update.LOG_FILE);
+			MsgFor_StatusAndLog(ex2.Message, Message_Update.LOG_FILE);
 		}
 		// The bar is left full and in continuous mode whether the copy worked or not.
 		ExtractionProgressIndicator.Style = ProgressBarStyle.Continuous;
@@ -1268,7 +1264,7 @@ public class Form_InCalExtractor : Form
 	/// </summary>
 	private bool IsCritical(Exception ex)
 	{
-		MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.LOG_FILE);
+		MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 		if (ex is OutOfMemoryException)
 		{
 			return true;
@@ -1321,7 +1317,7 @@ public class Form_InCalExtractor : Form
 		// returned.
 		int num = strZIP_File_Path.IndexOf("=") + 1;
 		int num2 = strZIP_File_Path.Length - num;
-		return strZIP_File_Path = strZIP_File_Path.Substring(num, num2);
+		return strZIP_File_Path.Substring(num, num2);
 	}
 
 	private bool InCal_ZipFile_Extraction(string strSourcePath, string strDestinationPath)
@@ -1455,7 +1451,7 @@ public class Form_InCalExtractor : Form
 				}
 				catch (Exception ex)
 				{
-					MsgFor_StatusAndLog("Error in zip file creation: " + ex.Message.ToString(), Message_Update.LOG_FILE);
+					MsgFor_StatusAndLog("Error in zip file creation: " + ex.Message, Message_Update.LOG_FILE);
 				}
 			}
 		}
@@ -1710,7 +1706,7 @@ public class Form_InCalExtractor : Form
 
 	private void Do_While_Exception(Exception ex)
 	{
-		MsgFor_StatusAndLog(ex.Message.ToString(), Message_Update.LOG_FILE);
+		MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 	}
 
 	private void Exit_Application()
@@ -1909,8 +1905,7 @@ public class Form_InCalExtractor : Form
 
 	private bool Check_for_EToolsMainVersion(string strEToolsVersion)
 	{
-		string text = null;
-		text = strEToolsVersion;
+		string text = strEToolsVersion;
 		// The registry version is cut to four characters and the "V" removed before parsing. For
 		// example, "V8.52" becomes "8.5", which passes the 8.0 threshold. Text that is not numeric
 		// throws a FormatException.
@@ -2145,7 +2140,7 @@ public class Form_InCalExtractor : Form
 					{
 						if (xmlTextReader.Name.Equals(strNode_Element))
 						{
-							strNode_Value = xmlTextReader.Value.ToString();
+							strNode_Value = xmlTextReader.Value;
 							xmlTextReader.Close();
 							return true;
 						}
@@ -2298,8 +2293,7 @@ public class Form_InCalExtractor : Form
 				response.Close();
 				return 0.0;
 			}
-			long num = 0L;
-			num = long.Parse(response.Headers.Get("Content-Length"), CultureInfo.InvariantCulture);
+			long num = long.Parse(response.Headers.Get("Content-Length"), CultureInfo.InvariantCulture);
 			if (num > 0)
 			{
 				// Bytes are converted to megabytes and rounded to two places. For example,
@@ -2383,9 +2377,9 @@ public class Form_InCalExtractor : Form
 				return false;
 			}
 		}
-		catch (Exception ex3) when (ex3 is WebException || ex3 is Exception)
+		catch (Exception ex)
 		{
-			CommonException(ex3.Message);
+			CommonException(ex.Message);
 			iHaveZipFileCheck.Enabled = true;
 			iHaveZipFileCheck.Checked = true;
 			Btn_Browse_IncalExtract_Path.Enabled = true;
@@ -2559,14 +2553,13 @@ public class Form_InCalExtractor : Form
 		}
 		// Speed is total kilobytes divided by seconds since the stopwatch started. For example,
 		// 10,240 KB after 20 s shows 512.00.
-		labelSpeed.Text = string.Format(Resources.DownloadSpeed, ((double)num2 / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00"));
+		labelSpeed.Text = string.Format(Resources.DownloadSpeed, (num2 / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00"));
 		lbl_SizeAndProgressIndicator.Text = "Downloading " + ((float)num2 / 1024f / 1024f).ToString("0.00", CultureInfo.InvariantCulture) + " MB out of " + TotalByteReceived.ToString("0.00", CultureInfo.InvariantCulture) + " MB.";
 		DownloadProgressBar.Visible = true;
-		double num3 = 0.0;
 		// TotalByteReceived holds the summed package sizes in megabytes, not bytes, so the
 		// received bytes are converted to MB first. For example, 52,428,800 bytes received against
 		// a 100.00 MB total gives 50.0 %.
-		num3 = ((float)num2 / 1024f / 1024f / TotalByteReceived) * 100.0;
+		double num3 = ((float)num2 / 1024f / 1024f / TotalByteReceived) * 100.0;
 		// A value of 99.9 % or more is shown as 100, so float rounding near the end still fills
 		// the bar.
 		if (num3 >= 99.9)
@@ -2714,8 +2707,7 @@ public class Form_InCalExtractor : Form
 		}
 		btn_DownloadInCal.Enabled = false;
 		ComboBox_ModelSelectDropDown.Enabled = false;
-		WebClient webClient = (m_webClient = new WebClient());
-		try
+		using (m_webClient = new WebClient())
 		{
 			m_webClient.DownloadFileCompleted += UpdateXLSX_Download_OperationCompleted;
 			m_webClient.DownloadProgressChanged += UpdateXLSX_Download_ProgressChangedEvent;
@@ -2774,18 +2766,11 @@ public class Form_InCalExtractor : Form
 			DownloadProgressBar.Style = ProgressBarStyle.Continuous;
 			DownloadProgressBar.MarqueeAnimationSpeed = iTen;
 		}
-		finally
-		{
-			if (webClient != null)
-			{
-				((IDisposable)webClient).Dispose();
-			}
-		}
 	}
 
 	private void UpdateXLSX_Download_ProgressChangedEvent(object sender, DownloadProgressChangedEventArgs e)
 	{
-		labelSpeed.Text = string.Format(Resources.DownloadSpeed, ((double)e.BytesReceived / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00", CultureInfo.InvariantCulture));
+		labelSpeed.Text = string.Format(Resources.DownloadSpeed, (e.BytesReceived / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00", CultureInfo.InvariantCulture));
 	}
 
 	private void UpdateXLSX_Download_OperationCompleted(object sender, AsyncCompletedEventArgs e)
@@ -2808,7 +2793,7 @@ public class Form_InCalExtractor : Form
 			MsgFor_StatusAndLog("Control Software Release Update File downloaded Successfully...", Message_Update.STATUS_VIEW);
 			// The spreadsheet is opened only when an Excel registration exists; otherwise the user
 			// is told where it is.
-			if ((Registry.ClassesRoot.OpenSubKey("Excel.Application") != null) ? true : false)
+			if (Registry.ClassesRoot.OpenSubKey("Excel.Application") != null)
 			{
 				labelSpeed.Visible = false;
 				labelSpeed.Text = "";
@@ -3005,13 +2990,11 @@ public class Form_InCalExtractor : Form
 
 	private void InCalMessageUpdate()
 	{
-		string strURL = null;
-		string text = null;
 		// Line 1 of Bv_UpdMan.cfg is the URL and line 2 the local file name. Fewer than two lines
 		// throws here, inside the constructor.
 		string[] array = File.ReadAllLines("Bv_UpdMan.cfg");
-		strURL = array[0];
-		text = array[1];
+		string strURL = array[0];
+		string text = array[1];
 		FileInfo fileInfo = new FileInfo("Updater_Decrypted.txt");
 		FileInfo fileInfo2 = new FileInfo(text);
 		if (!WebDownloader.DownloadFile(strURL, text, Application.StartupPath + "\\"))
@@ -3042,7 +3025,7 @@ public class Form_InCalExtractor : Form
 			{
 				// The message is the seventh comma-separated field of the first matching line. A
 				// line with fewer fields throws.
-				string text2 = text.Split(new char[1] { ',' })[6];
+				string text2 = text.Split(',')[6];
 				richTextInformation.AppendText(text2);
 				break;
 			}

@@ -109,9 +109,9 @@ public class Form_InCalExtractor : Form
 
 	public static string strV2pt0 = "V2.0";
 
-	public static int strBravoVersion = 1592;
+	public static int iBravoVersion = 1592;
 
-	public static int strRegValue_For_BravoVersion = 0;
+	public static int iRegValue_For_BravoVersion = 0;
 
 	public static string strConfigFile = "BSETTINGS.xml";
 
@@ -216,7 +216,7 @@ public class Form_InCalExtractor : Form
 
 	private static readonly object locker = new object();
 
-	private double TotalByteReceived;
+	private double TotalDownloadSizeMB;
 
 	private bool m_bBackwardsCompatibility = true;
 
@@ -1861,7 +1861,7 @@ public class Form_InCalExtractor : Form
 			if (registryKey.GetValue("Bravo Version") != null)
 			{
 				// The registry value must be a DWORD; any other type makes the cast throw.
-				strRegValue_For_BravoVersion = (int)registryKey.GetValue("Bravo Version");
+				iRegValue_For_BravoVersion = (int)registryKey.GetValue("Bravo Version");
 			}
 			if (registryKey.GetValue("TorraNia Version") != null)
 			{
@@ -1880,7 +1880,7 @@ public class Form_InCalExtractor : Form
 		{
 			if (registryKey.GetValue("Bravo Version") != null)
 			{
-				strRegValue_For_BravoVersion = (int)registryKey.GetValue("Bravo Version");
+				iRegValue_For_BravoVersion = (int)registryKey.GetValue("Bravo Version");
 			}
 			if (registryKey.GetValue("EngTool Version") != null && registryKey.GetValue("Tool Version") != null)
 			{
@@ -1921,9 +1921,9 @@ public class Form_InCalExtractor : Form
 		}
 		// For tools below 8.0, a nonzero Bravo version above 1592 also counts as compatible. Only
 		// without one are the version-string branches checked.
-		if (strRegValue_For_BravoVersion != 0)
+		if (iRegValue_For_BravoVersion != 0)
 		{
-			if (strRegValue_For_BravoVersion > strBravoVersion)
+			if (iRegValue_For_BravoVersion > iBravoVersion)
 			{
 				return true;
 			}
@@ -2476,7 +2476,7 @@ public class Form_InCalExtractor : Form
 		DialogResult dialogResult = MessageBox.Show(base.Owner, "Downloading & Extracting InCal may take several minutes depending on the Internet connection speed.\n\nNOTE: Extraction of the downloaded file would start automatically after completion of download process.\nExtracted files will be moved to: " + strInCalDrive + "PGA\nIf you want to change the extraction directory, click NO and make necessary selection.\n\nDo you wish to download the InCal now?", "InCal Downloader & Extractor", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 		if (dialogResult == DialogResult.Yes)
 		{
-			TotalByteReceived = 0.0;
+			TotalDownloadSizeMB = 0.0;
 			m_nCurrentDownloadCount = 0;
 			bDownloadWasSuccessful = true;
 			Global_Variable.DeviceId.Clear();
@@ -2511,10 +2511,10 @@ public class Form_InCalExtractor : Form
 					}
 					// This sums sizes in MB. If the total stays 0, no package is available and the
 					// form switches to offline mode below.
-					TotalByteReceived += zipFileSize;
+					TotalDownloadSizeMB += zipFileSize;
 				}
 			}
-			if (TotalByteReceived > 0.0)
+			if (TotalDownloadSizeMB > 0.0)
 			{
 				for (int j = 0; j < m_GlobalAPI_Download_URL_With_ParameterList.Count(); j++)
 				{
@@ -2554,12 +2554,12 @@ public class Form_InCalExtractor : Form
 		// Speed is total kilobytes divided by seconds since the stopwatch started. For example,
 		// 10,240 KB after 20 s shows 512.00.
 		labelSpeed.Text = string.Format(Resources.DownloadSpeed, (num2 / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00"));
-		lbl_SizeAndProgressIndicator.Text = "Downloading " + ((float)num2 / 1024f / 1024f).ToString("0.00", CultureInfo.InvariantCulture) + " MB out of " + TotalByteReceived.ToString("0.00", CultureInfo.InvariantCulture) + " MB.";
+		lbl_SizeAndProgressIndicator.Text = "Downloading " + ((float)num2 / 1024f / 1024f).ToString("0.00", CultureInfo.InvariantCulture) + " MB out of " + TotalDownloadSizeMB.ToString("0.00", CultureInfo.InvariantCulture) + " MB.";
 		DownloadProgressBar.Visible = true;
-		// TotalByteReceived holds the summed package sizes in megabytes, not bytes, so the
-		// received bytes are converted to MB first. For example, 52,428,800 bytes received against
-		// a 100.00 MB total gives 50.0 %.
-		double num3 = ((float)num2 / 1024f / 1024f / TotalByteReceived) * 100.0;
+		// TotalDownloadSizeMB holds the summed package sizes in megabytes, so the received bytes
+		// are converted to MB first. For example, 52,428,800 bytes received against a 100.00 MB
+		// total gives 50.0 %.
+		double num3 = ((float)num2 / 1024f / 1024f / TotalDownloadSizeMB) * 100.0;
 		// A value of 99.9 % or more is shown as 100, so float rounding near the end still fills
 		// the bar.
 		if (num3 >= 99.9)

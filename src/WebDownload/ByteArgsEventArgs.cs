@@ -3,7 +3,7 @@ namespace WebDownload
 	public delegate void BytesDownloadedEventHandler(ByteArgsEventArgs e);
 
 	/// <summary>
-	/// What WebDownloader reports while it downloads: the bytes of the last chunk and the total.
+	/// What WebDownloader reports while it downloads: the bytes downloaded so far and the total.
 	/// </summary>
 	public class ByteArgsEventArgs
 	{

@@ -16,14 +16,14 @@ namespace WebDownload
         public static void AddBytesDownloadedHandler(WebDownload.BytesDownloadedEventHandler e)
         {
             WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
-            WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler2;
+            WebDownload.BytesDownloadedEventHandler previousHandler;
             do
             {
-                bytesDownloadedEventHandler2 = bytesDownloadedEventHandler;
-                WebDownload.BytesDownloadedEventHandler value = (WebDownload.BytesDownloadedEventHandler)Delegate.Combine(bytesDownloadedEventHandler2, e);
-                bytesDownloadedEventHandler = Interlocked.CompareExchange<WebDownload.BytesDownloadedEventHandler>(ref WebDownloader.bytesDownloaded, value, bytesDownloadedEventHandler2);
+                previousHandler = bytesDownloadedEventHandler;
+                WebDownload.BytesDownloadedEventHandler value = (WebDownload.BytesDownloadedEventHandler)Delegate.Combine(previousHandler, e);
+                bytesDownloadedEventHandler = Interlocked.CompareExchange<WebDownload.BytesDownloadedEventHandler>(ref WebDownloader.bytesDownloaded, value, previousHandler);
             }
-            while (bytesDownloadedEventHandler != bytesDownloadedEventHandler2);
+            while (bytesDownloadedEventHandler != previousHandler);
         }
 
         /// <summary>
@@ -33,14 +33,14 @@ namespace WebDownload
         public static void RemoveBytesDownloadedHandler(WebDownload.BytesDownloadedEventHandler e)
         {
             WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
-            WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler2;
+            WebDownload.BytesDownloadedEventHandler previousHandler;
             do
             {
-                bytesDownloadedEventHandler2 = bytesDownloadedEventHandler;
-                WebDownload.BytesDownloadedEventHandler value = (WebDownload.BytesDownloadedEventHandler)Delegate.Remove(bytesDownloadedEventHandler2, e);
-                bytesDownloadedEventHandler = Interlocked.CompareExchange<WebDownload.BytesDownloadedEventHandler>(ref WebDownloader.bytesDownloaded, value, bytesDownloadedEventHandler2);
+                previousHandler = bytesDownloadedEventHandler;
+                WebDownload.BytesDownloadedEventHandler value = (WebDownload.BytesDownloadedEventHandler)Delegate.Remove(previousHandler, e);
+                bytesDownloadedEventHandler = Interlocked.CompareExchange<WebDownload.BytesDownloadedEventHandler>(ref WebDownloader.bytesDownloaded, value, previousHandler);
             }
-            while (bytesDownloadedEventHandler != bytesDownloadedEventHandler2);
+            while (bytesDownloadedEventHandler != previousHandler);
         }
 
         private static WebDownload.BytesDownloadedEventHandler bytesDownloaded;
@@ -67,7 +67,6 @@ namespace WebDownload
         {
             try
             {
-                byte[] bytes = new byte[0];
                 // The path is checked before the request, so a rejected name never reaches the
                 // network.
                 string targetFilePath = WebDownloader.GetTargetFilePath(targetFolderPath, file_name);
@@ -76,10 +75,10 @@ namespace WebDownload
                 byte[] buffer = new byte[1024];
                 // ContentLength is -1 when the server sends no length, so listeners may see total
                 // = -1.
-                int num = (int)response.ContentLength;
+                int contentLength = (int)response.ContentLength;
                 WebDownload.ByteArgsEventArgs byteArgsEventArgs = new WebDownload.ByteArgsEventArgs();
                 byteArgsEventArgs.downloaded = 0;
-                byteArgsEventArgs.total = num;
+                byteArgsEventArgs.total = contentLength;
                 WebDownload.BytesDownloadedEventHandler bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
                 if (bytesDownloadedEventHandler != null)
                 {
@@ -88,30 +87,30 @@ namespace WebDownload
                 MemoryStream memoryStream = new MemoryStream();
                 for (; ; )
                 {
-                    int num2 = responseStream.Read(buffer, 0, buffer.Length);
-                    if (num2 == 0)
+                    int bytesRead = responseStream.Read(buffer, 0, buffer.Length);
+                    if (bytesRead == 0)
                     {
                         break;
                     }
-                    memoryStream.Write(buffer, 0, num2);
+                    memoryStream.Write(buffer, 0, bytesRead);
                     // The running total of bytes read. The same args object is reused for every
                     // event.
-                    byteArgsEventArgs.downloaded += num2;
-                    byteArgsEventArgs.total = num;
+                    byteArgsEventArgs.downloaded += bytesRead;
+                    byteArgsEventArgs.total = contentLength;
                     bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
                     if (bytesDownloadedEventHandler != null)
                     {
                         bytesDownloadedEventHandler(byteArgsEventArgs);
                     }
                 }
-                byteArgsEventArgs.downloaded = num;
-                byteArgsEventArgs.total = num;
+                byteArgsEventArgs.downloaded = contentLength;
+                byteArgsEventArgs.total = contentLength;
                 bytesDownloadedEventHandler = WebDownloader.bytesDownloaded;
                 if (bytesDownloadedEventHandler != null)
                 {
                     bytesDownloadedEventHandler(byteArgsEventArgs);
                 }
-                bytes = memoryStream.ToArray();
+                byte[] bytes = memoryStream.ToArray();
                 responseStream.Close();
                 memoryStream.Close();
                 // The whole body is buffered first, so a failed read never creates or truncates

@@ -7,13 +7,12 @@ namespace App.Network
     {
 
         [DllImport("wininet.dll", EntryPoint = "InternetGetConnectedState")]
-        private static extern bool InternetGetConnectedState(out int p0, int p1);
+        private static extern bool InternetGetConnectedState(out int lpdwFlags, int dwReserved);
 
         public static bool IsConnected()
         {
             // The connection flags are discarded and the reserved argument must be 0.
-            int i = 0;
-            return InternetGetConnectedState(out i, 0);
+            return InternetGetConnectedState(out _, 0);
         }
     }
 }

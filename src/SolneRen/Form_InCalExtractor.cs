@@ -1069,15 +1069,15 @@ public class Form_InCalExtractor : Form
 		bool result = false;
 		try
 		{
-			string text = "";
+			string strCopySource = "";
 			string fileName = "";
 			ExtractionProgressIndicator.Value = iZero;
 			ExtractionProgressIndicator.Style = ProgressBarStyle.Marquee;
 			ExtractionProgressIndicator.MarqueeAnimationSpeed = iTen;
-			string[] array = new string[1] { "" };
+			string[] files = new string[1] { "" };
 			if (Directory.Exists(origDir))
 			{
-				array = Directory.GetFiles(origDir, "*", SearchOption.AllDirectories);
+				files = Directory.GetFiles(origDir, "*", SearchOption.AllDirectories);
 			}
 			switch (iETools)
 			{
@@ -1088,14 +1088,14 @@ public class Form_InCalExtractor : Form
 				{
 					if (Directory.Exists(origDir))
 					{
-						array = Directory.GetFiles(origDir, "10.*", SearchOption.AllDirectories);
+						files = Directory.GetFiles(origDir, "10.*", SearchOption.AllDirectories);
 					}
 					break;
 				}
 				origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "10", "PCATS");
 				if (Directory.Exists(origDir))
 				{
-					array = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
+					files = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
 				}
 				break;
 			case EtoolsGroup.TORRANIA_BPU:
@@ -1105,9 +1105,9 @@ public class Form_InCalExtractor : Form
 				{
 					if (Directory.Exists(origDir))
 					{
-						string[] array2 = Directory.GetFiles(origDir, "112.*", SearchOption.AllDirectories);
-						string[] array3 = Directory.GetFiles(origDir, "113.*", SearchOption.AllDirectories);
-						array = ConcatenateArrays(array2, array3) as string[];
+						string[] files112 = Directory.GetFiles(origDir, "112.*", SearchOption.AllDirectories);
+						string[] files113 = Directory.GetFiles(origDir, "113.*", SearchOption.AllDirectories);
+						files = ConcatenateArrays(files112, files113) as string[];
 					}
 				}
 				else
@@ -1115,87 +1115,86 @@ public class Form_InCalExtractor : Form
 					origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "112", "MPC3331");
 					if (Directory.Exists(origDir))
 					{
-						string[] array4 = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
+						string[] captures112 = Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories);
 						origDir = Path.Combine(strCAP_Files_folder, "PGA", "ESDN", "CALIBRATE", "113", "HMI401");
-						string[] array5 = (Directory.Exists(origDir) ? Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories) : new string[0]);
-						array = ConcatenateArrays(array4, array5) as string[];
+						string[] captures113 = (Directory.Exists(origDir) ? Directory.GetFiles(origDir, "*.cap", SearchOption.AllDirectories) : new string[0]);
+						files = ConcatenateArrays(captures112, captures113) as string[];
 					}
 				}
 				break;
 			}
 			// When no files match, the result is still success, so a tool without files of this
 			// kind does not fail the run.
-			if (array.Length > iZero)
+			if (files.Length > iZero)
 			{
-				string[] array6 = array;
-				foreach (string text2 in array6)
+				foreach (string strFilePath in files)
 				{
 					if (iETools == EtoolsGroup.ENGINEERING)
 					{
-						FileInfo fileInfo = new FileInfo(text2);
-						fileName = fileInfo.Name;
-						text = CheckInScope(fileName, fileInfo.FullName, EtoolsGroup.ENGINEERING);
-						if (text == "")
+						FileInfo sourceFile = new FileInfo(strFilePath);
+						fileName = sourceFile.Name;
+						strCopySource = CheckInScope(fileName, sourceFile.FullName, EtoolsGroup.ENGINEERING);
+						if (strCopySource == "")
 						{
 							result = false;
 							continue;
 						}
-						FileInfo fileInfo2 = new FileInfo(text);
+						FileInfo copySource = new FileInfo(strCopySource);
 						// The engineering branch copies each file twice: first to the engineering
 						// data folder, then to the shared path.
-						FileInfo fileInfo3 = new FileInfo(text2.Replace(origDir, destDir));
-						string text3 = destDir + "\\" + fileInfo3.Name;
-						FileInfo fileInfo4 = new FileInfo(text3);
+						FileInfo targetName = new FileInfo(strFilePath.Replace(origDir, destDir));
+						string strTargetPath = destDir + "\\" + targetName.Name;
+						FileInfo dataTarget = new FileInfo(strTargetPath);
 						// Existing targets are set to Normal first, because File.Copy with
 						// overwrite fails on a read-only file.
-						if (Find_file(text3))
+						if (Find_file(strTargetPath))
 						{
-							fileInfo4.Attributes = FileAttributes.Normal;
+							dataTarget.Attributes = FileAttributes.Normal;
 						}
-						File.Copy(fileInfo2.FullName, fileInfo4.FullName, overwrite: true);
+						File.Copy(copySource.FullName, dataTarget.FullName, overwrite: true);
 						// destDir is changed to the shared path for the second copy and set back
 						// to the engineering data folder for the next file. So this branch relies
 						// on destDir being that folder on entry, as set from the registry.
 						destDir = Global_Variable.strSharedPath;
-						text3 = destDir + "\\" + fileInfo3.Name;
-						FileInfo fileInfo5 = new FileInfo(text3);
-						if (Find_file(text3))
+						strTargetPath = destDir + "\\" + targetName.Name;
+						FileInfo sharedTarget = new FileInfo(strTargetPath);
+						if (Find_file(strTargetPath))
 						{
-							fileInfo5.Attributes = FileAttributes.Normal;
+							sharedTarget.Attributes = FileAttributes.Normal;
 						}
-						File.Copy(fileInfo2.FullName, fileInfo5.FullName, overwrite: true);
-						MsgFor_StatusAndLog("Replaced Support File Name : " + fileInfo4.FullName, Message_Update.LOG_FILE);
+						File.Copy(copySource.FullName, sharedTarget.FullName, overwrite: true);
+						MsgFor_StatusAndLog("Replaced Support File Name : " + dataTarget.FullName, Message_Update.LOG_FILE);
 						destDir = Global_Variable.strEngDatadir;
 						// The temp decompressed copy is removed after copying. The source file
 						// itself is kept.
-						if (string.Compare(text, fileInfo.FullName) != 0 && File.Exists(text))
+						if (string.Compare(strCopySource, sourceFile.FullName) != 0 && File.Exists(strCopySource))
 						{
-							File.Delete(text);
+							File.Delete(strCopySource);
 						}
 						result = true;
 					}
 					else
 					{
-						FileInfo fileInfo6 = new FileInfo(text2);
-						fileName = fileInfo6.Name;
+						FileInfo sourceFile = new FileInfo(strFilePath);
+						fileName = sourceFile.Name;
 						// Capture files are copied as they are, with no scope check.
 						// origDir is the capture folder or, for ATS and BPU, a folder under it.
-						text = ((!origDir.StartsWith(strCAP_Files_folder)) ? CheckInScope(fileName, fileInfo6.FullName, iETools) : text2);
-						if (text == "")
+						strCopySource = ((!origDir.StartsWith(strCAP_Files_folder)) ? CheckInScope(fileName, sourceFile.FullName, iETools) : strFilePath);
+						if (strCopySource == "")
 						{
 							result = false;
 							continue;
 						}
-						FileInfo fileInfo7 = new FileInfo(text);
-						FileInfo fileInfo8 = new FileInfo(text2.Replace(origDir, destDir));
-						string text4 = destDir + "\\" + fileInfo8.Name;
-						FileInfo fileInfo9 = new FileInfo(text4);
-						if (Find_file(text4))
+						FileInfo copySource = new FileInfo(strCopySource);
+						FileInfo targetName = new FileInfo(strFilePath.Replace(origDir, destDir));
+						string strTargetPath = destDir + "\\" + targetName.Name;
+						FileInfo target = new FileInfo(strTargetPath);
+						if (Find_file(strTargetPath))
 						{
-							fileInfo9.Attributes = FileAttributes.Normal;
+							target.Attributes = FileAttributes.Normal;
 						}
-						File.Copy(fileInfo7.FullName, fileInfo9.FullName, overwrite: true);
-						MsgFor_StatusAndLog("Replaced Support File Name : " + fileInfo9.FullName, Message_Update.LOG_FILE);
+						File.Copy(copySource.FullName, target.FullName, overwrite: true);
+						MsgFor_StatusAndLog("Replaced Support File Name : " + target.FullName, Message_Update.LOG_FILE);
 						result = true;
 					}
 				}
@@ -1212,11 +1211,11 @@ public class Form_InCalExtractor : Form
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
 			MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
 			result = false;
 			User_Messages("Exception thrown while extracting zip file", MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog(ex2.Message, Message_Update.LOG_FILE);
+			MsgFor_StatusAndLog(ex.Message, Message_Update.LOG_FILE);
 		}
 		// The bar is left full and in continuous mode whether the copy worked or not.
 		ExtractionProgressIndicator.Style = ProgressBarStyle.Continuous;

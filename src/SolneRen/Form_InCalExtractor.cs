@@ -959,42 +959,42 @@ public class Form_InCalExtractor : Form
 	{
 		RegistryKey registryKey = null;
 		string text = null;
-		string name = "PwrGen Shared Data";
-		string name2 = "TorraNia Data";
-		string name3 = "Simulator Path";
+		string strSharedDataValueName = "PwrGen Shared Data";
+		string strDataValueName = "TorraNia Data";
+		string strSimulatorValueName = "Simulator Path";
 		switch (iETools)
 		{
 		case EtoolsGroup.TORRANIA_GROUP:
 			registryKey = Registry.LocalMachine.OpenSubKey(strRegKey_For_Torrania_or_Engineering);
-			name2 = "TorraNia Data";
+			strDataValueName = "TorraNia Data";
 			break;
 		case EtoolsGroup.TORRANIA_ATS:
 			registryKey = Registry.LocalMachine.OpenSubKey(strRegKey_For_TorraniaATS);
-			name2 = "TorraNiaATS Data";
+			strDataValueName = "TorraNiaATS Data";
 			break;
 		case EtoolsGroup.TORRANIA_BPU:
 			registryKey = Registry.LocalMachine.OpenSubKey(strRegKey_For_TorraniaBPU);
-			name2 = "TorraNiaBPU Data";
+			strDataValueName = "TorraNiaBPU Data";
 			break;
 		case EtoolsGroup.ENGINEERING:
 			registryKey = Registry.LocalMachine.OpenSubKey(strRegKey_For_Torrania_or_Engineering);
-			name2 = "Eng Data";
+			strDataValueName = "Eng Data";
 			// The engineering data folder is stored globally because the copy loop uses it to
 			// reset its destination after each file.
-			Global_Variable.strEngDatadir = (string)registryKey?.GetValue(name2);
+			Global_Variable.strEngDatadir = (string)registryKey?.GetValue(strDataValueName);
 			break;
 		}
 		// A tool whose Paths key is missing is reported, and copying for it is skipped.
 		if (registryKey == null)
 		{
-			User_Messages("Copying terminated as Support files path not found : " + name2, MessagesIcon.INFORMATION);
-			MsgFor_StatusAndLog("Copying terminated as Support files path not found : " + name2, Message_Update.BOTH);
+			User_Messages("Copying terminated as Support files path not found : " + strDataValueName, MessagesIcon.INFORMATION);
+			MsgFor_StatusAndLog("Copying terminated as Support files path not found : " + strDataValueName, Message_Update.BOTH);
 			return false;
 		}
-		Global_Variable.strSharedPath = (string)registryKey.GetValue(name);
-		if (registryKey.GetValue(name2) != null)
+		Global_Variable.strSharedPath = (string)registryKey.GetValue(strSharedDataValueName);
+		if (registryKey.GetValue(strDataValueName) != null)
 		{
-			text = (string)registryKey.GetValue(name2);
+			text = (string)registryKey.GetValue(strDataValueName);
 			MsgFor_StatusAndLog("Copying support files to folder : " + text, Message_Update.STATUS_VIEW);
 			if (Check_Folder(text))
 			{
@@ -1017,7 +1017,7 @@ public class Form_InCalExtractor : Form
 				}
 				// SRV and capture files are skipped for the Engineering Tool. It receives only DFA
 				// files.
-				if (registryKey.GetValue(name2) != null && !iETools.Equals(EtoolsGroup.ENGINEERING))
+				if (registryKey.GetValue(strDataValueName) != null && !iETools.Equals(EtoolsGroup.ENGINEERING))
 				{
 					if (Check_Folder(strSRV_Files_folder))
 					{
@@ -1034,11 +1034,11 @@ public class Form_InCalExtractor : Form
 						MsgFor_StatusAndLog("No Srv support file provided with InCal zip file.Updating support files terminated!", Message_Update.STATUS_VIEW);
 					}
 				}
-				if (registryKey.GetValue(name2) != null && !iETools.Equals(EtoolsGroup.ENGINEERING))
+				if (registryKey.GetValue(strDataValueName) != null && !iETools.Equals(EtoolsGroup.ENGINEERING))
 				{
 					// Capture files go to the tool's "Simulator Path" value, not to its data
 					// folder.
-					text = (string)registryKey.GetValue(name3);
+					text = (string)registryKey.GetValue(strSimulatorValueName);
 					MsgFor_StatusAndLog("Copying Capture files to folder : " + text, Message_Update.STATUS_VIEW);
 					if (Check_Folder(text))
 					{

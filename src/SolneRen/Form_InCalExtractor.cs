@@ -2540,37 +2540,37 @@ public class Form_InCalExtractor : Form
 		// InCalFileDownloadUsingThread adds after the five request headers. It is this client's
 		// slot in m_nBytesReceivedList. Adding, removing or reordering those headers moves the
 		// value to another index.
-		int num = int.Parse(((WebClient)sender).Headers.GetValues(5)[0]);
-		long num2 = 0L;
-		if (num >= 0)
+		int nSlot = int.Parse(((WebClient)sender).Headers.GetValues(5)[0]);
+		long nTotalBytes = 0L;
+		if (nSlot >= 0)
 		{
-			m_nBytesReceivedList[num] = e.BytesReceived;
+			m_nBytesReceivedList[nSlot] = e.BytesReceived;
 			foreach (long nBytesReceived in m_nBytesReceivedList)
 			{
-				num2 += nBytesReceived;
+				nTotalBytes += nBytesReceived;
 			}
 		}
 		// Speed is total kilobytes divided by seconds since the stopwatch started. For example,
 		// 10,240 KB after 20 s shows 512.00.
-		labelSpeed.Text = string.Format(Resources.DownloadSpeed, (num2 / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00"));
-		lbl_SizeAndProgressIndicator.Text = "Downloading " + ((float)num2 / 1024f / 1024f).ToString("0.00", CultureInfo.InvariantCulture) + " MB out of " + TotalDownloadSizeMB.ToString("0.00", CultureInfo.InvariantCulture) + " MB.";
+		labelSpeed.Text = string.Format(Resources.DownloadSpeed, (nTotalBytes / 1024.0 / m_speedCalcStopWatch.Elapsed.TotalSeconds).ToString("0.00"));
+		lbl_SizeAndProgressIndicator.Text = "Downloading " + ((float)nTotalBytes / 1024f / 1024f).ToString("0.00", CultureInfo.InvariantCulture) + " MB out of " + TotalDownloadSizeMB.ToString("0.00", CultureInfo.InvariantCulture) + " MB.";
 		DownloadProgressBar.Visible = true;
 		// TotalDownloadSizeMB holds the summed package sizes in megabytes, so the received bytes
 		// are converted to MB first. For example, 52,428,800 bytes received against a 100.00 MB
 		// total gives 50.0 %.
-		double num3 = ((float)num2 / 1024f / 1024f / TotalDownloadSizeMB) * 100.0;
+		double percent = ((float)nTotalBytes / 1024f / 1024f / TotalDownloadSizeMB) * 100.0;
 		// A value of 99.9 % or more is shown as 100, so float rounding near the end still fills
 		// the bar.
-		if (num3 >= 99.9)
+		if (percent >= 99.9)
 		{
-			num3 = 100.0;
+			percent = 100.0;
 		}
 		// Anything above 100 (received bytes can exceed the sizes from the HEAD requests) is not
 		// written to the bar, whose Maximum is 100.
-		if (num3 <= 100.0)
+		if (percent <= 100.0)
 		{
-			DownloadProgressBar.Value = (int)num3;
-			lblPercentage.Text = "Completed : " + num3.ToString("0.0", CultureInfo.InvariantCulture) + " %";
+			DownloadProgressBar.Value = (int)percent;
+			lblPercentage.Text = "Completed : " + percent.ToString("0.0", CultureInfo.InvariantCulture) + " %";
 		}
 		// Each progress event restarts the 30-second timer. The timeout handler runs only after 30
 		// s with no progress from any client.
@@ -2682,11 +2682,11 @@ public class Form_InCalExtractor : Form
 		}
 		// The slot from the header is used to unhook this client's handlers, so it stops raising
 		// events once its file is done.
-		int num = int.Parse(values[0]);
-		if (num >= 0)
+		int nSlot = int.Parse(values[0]);
+		if (nSlot >= 0)
 		{
-			m_webClientList[num].DownloadFileCompleted -= AllInCalDownload_Completed;
-			m_webClientList[num].DownloadProgressChanged -= AllInCalDownload_ProgressChanged;
+			m_webClientList[nSlot].DownloadFileCompleted -= AllInCalDownload_Completed;
+			m_webClientList[nSlot].DownloadProgressChanged -= AllInCalDownload_ProgressChanged;
 			if (m_nCurrentDownloadCount == 1)
 			{
 				lbl_SizeAndProgressIndicator.Text = "";

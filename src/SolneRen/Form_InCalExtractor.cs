@@ -789,32 +789,31 @@ public class Form_InCalExtractor : Form
 	{
 		strDrive = Directory.GetDirectoryRoot(strDrive);
 		DriveInfo driveInfo = new DriveInfo(strDrive);
-		long num = driveInfo.AvailableFreeSpace;
 		string text = driveInfo.AvailableFreeSpace.ToString();
-		double num2 = num;
+		double freeSpace = driveInfo.AvailableFreeSpace;
 		// The unit is chosen by digit count: 10 or more digits gives GB, 7–9 MB, 4–6 KB, fewer
 		// bytes. For example, 5,368,709,120 bytes is shown as 5 GB.
 		if (text.Length >= 10)
 		{
-			text = strDrive + " Drive has available free space " + ConvertSize(num2, 4) + " Gegabytes in size";
+			text = strDrive + " Drive has available free space " + ConvertSize(freeSpace, 4) + " Gegabytes in size";
 		}
 		else if (text.Length > 6)
 		{
-			text = strDrive + " Drive has available free space " + ConvertSize(num2, 3) + " Megabytes in size";
+			text = strDrive + " Drive has available free space " + ConvertSize(freeSpace, 3) + " Megabytes in size";
 		}
 		else if (text.Length > 3)
 		{
-			text = strDrive + " Drive has available free space " + ConvertSize(num2, 2) + " Kilobytes in size";
+			text = strDrive + " Drive has available free space " + ConvertSize(freeSpace, 2) + " Kilobytes in size";
 		}
 		else
 		{
-			text = strDrive + " Drive has available free space " + ConvertSize(num2, 1) + " Bytes in size";
+			text = strDrive + " Drive has available free space " + ConvertSize(freeSpace, 1) + " Bytes in size";
 		}
 		if (iHaveZipFileCheck.Checked)
 		{
 			// Free space must be at least four times the zip size to allow for extraction. For
 			// example, a 500 MB zip needs 2,000 MB free.
-			if (File.Exists(strZipFile) && new FileInfo(strZipFile).Length * 4.0 > num2)
+			if (File.Exists(strZipFile) && new FileInfo(strZipFile).Length * 4.0 > freeSpace)
 			{
 				User_Messages(text, MessagesIcon.ERROR);
 				MsgFor_StatusAndLog(text, Message_Update.BOTH);
@@ -825,17 +824,17 @@ public class Form_InCalExtractor : Form
 		{
 			// For downloads, four times the size of each package present on disk is summed and
 			// compared with free space.
-			double num3 = 0.0;
+			double requiredSpace = 0.0;
 			for (int i = 0; i < m_GlobalAPI_Download_URL_With_ParameterList.Count(); i++)
 			{
-				string text2 = m_strDownloadFullPath + "\\" + GetDeviceID(m_GlobalAPI_Download_URL_With_ParameterList.ElementAt(i)) + ".zip";
-				if (File.Exists(text2))
+				string strPackagePath = m_strDownloadFullPath + "\\" + GetDeviceID(m_GlobalAPI_Download_URL_With_ParameterList.ElementAt(i)) + ".zip";
+				if (File.Exists(strPackagePath))
 				{
-					double length = new FileInfo(text2).Length;
-					num3 += length * 4.0;
+					double length = new FileInfo(strPackagePath).Length;
+					requiredSpace += length * 4.0;
 				}
 			}
-			if (num3 > num2)
+			if (requiredSpace > freeSpace)
 			{
 				User_Messages(text, MessagesIcon.ERROR);
 				MsgFor_StatusAndLog(text, Message_Update.BOTH);

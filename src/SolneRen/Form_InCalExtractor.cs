@@ -372,11 +372,11 @@ public class Form_InCalExtractor : Form
 				{
 					// The group is copied before it is passed on because `list` is cleared and
 					// reused for the next group while the thread is still running.
-					List<int> list2 = new List<int>(list);
+					List<int> group = new List<int>(list);
 					new Thread(WorkerThreadDownloadFileSizeManager)
 					{
 						IsBackground = true
-					}.Start(list2);
+					}.Start(group);
 					list.Clear();
 				}
 			}
@@ -394,9 +394,9 @@ public class Form_InCalExtractor : Form
 	{
 		string text = "";
 		string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-		foreach (string text2 in array)
+		foreach (string strFileName in array)
 		{
-			text += text2;
+			text += strFileName;
 		}
 		if (string.Equals(Path.GetExtension(text), ".zip", StringComparison.OrdinalIgnoreCase))
 		{
@@ -526,16 +526,15 @@ public class Form_InCalExtractor : Form
 		{
 			array = Directory.GetFiles(text, "*", SearchOption.AllDirectories);
 		}
-		string[] array2 = array;
-		foreach (string text2 in array2)
+		foreach (string strFile in array)
 		{
-			MsgFor_StatusAndLog("Deleting file : " + text2);
-			FileInfo fileInfo = new FileInfo(text2);
-			if (Find_file(text2))
+			MsgFor_StatusAndLog("Deleting file : " + strFile);
+			FileInfo fileInfo = new FileInfo(strFile);
+			if (Find_file(strFile))
 			{
 				// Read-only attributes are cleared so the delete does not fail.
 				fileInfo.Attributes = FileAttributes.Normal;
-				File.Delete(text2);
+				File.Delete(strFile);
 			}
 		}
 	}
@@ -1248,11 +1247,11 @@ public class Form_InCalExtractor : Form
 			num += arrays[i].Length;
 		}
 		Array array = Array.CreateInstance(elementType, num);
-		int num2 = iZero;
-		foreach (Array array2 in arrays)
+		int nOffset = iZero;
+		foreach (Array source in arrays)
 		{
-			Array.Copy(array2, iZero, array, num2, array2.Length);
-			num2 += array2.Length;
+			Array.Copy(source, iZero, array, nOffset, source.Length);
+			nOffset += source.Length;
 		}
 		return array;
 	}
@@ -1313,9 +1312,9 @@ public class Form_InCalExtractor : Form
 		// Returns everything after the first '='. For example, "...?deviceid=28" gives "28".
 		// Without any '=', IndexOf gives -1, the start becomes 0, and the whole string is
 		// returned.
-		int num = strZIP_File_Path.IndexOf("=") + 1;
-		int num2 = strZIP_File_Path.Length - num;
-		return strZIP_File_Path.Substring(num, num2);
+		int nStart = strZIP_File_Path.IndexOf("=") + 1;
+		int nLength = strZIP_File_Path.Length - nStart;
+		return strZIP_File_Path.Substring(nStart, nLength);
 	}
 
 	private bool InCal_ZipFile_Extraction(string strSourcePath, string strDestinationPath)
@@ -1406,14 +1405,14 @@ public class Form_InCalExtractor : Form
 				}
 				// The lists are copied before the thread starts because threadParameters is
 				// cleared right after, for the next batch.
-				ThreadParameters threadParameters2 = new ThreadParameters();
-				threadParameters2.m_nTotalFilesCount = threadParameters.m_nTotalFilesCount;
-				threadParameters2.m_DestinationPath_List = new List<string>(threadParameters.m_DestinationPath_List);
-				threadParameters2.m_SourcePath_List = new List<string>(threadParameters.m_SourcePath_List);
+				ThreadParameters batch = new ThreadParameters();
+				batch.m_nTotalFilesCount = threadParameters.m_nTotalFilesCount;
+				batch.m_DestinationPath_List = new List<string>(threadParameters.m_DestinationPath_List);
+				batch.m_SourcePath_List = new List<string>(threadParameters.m_SourcePath_List);
 				new Thread(WorkerThreadDownloadInCal_ZipFile_Extraction)
 				{
 					IsBackground = true
-				}.Start(threadParameters2);
+				}.Start(batch);
 				Application.DoEvents();
 				Thread.Sleep(10);
 				threadParameters.m_SourcePath_List.Clear();
@@ -1456,8 +1455,8 @@ public class Form_InCalExtractor : Form
 		else
 		{
 			MsgFor_StatusAndLog("Validating InCal Zip file " + strSourcePath + " - IN PROGRESS…", Message_Update.STATUS_VIEW);
-			int nzipFileCount2 = 0;
-			if (ErrorType.ErrorTrue != Is_Valid_InCal_ZipFile(strSourcePath, ref nzipFileCount2))
+			int nzipFileCount = 0;
+			if (ErrorType.ErrorTrue != Is_Valid_InCal_ZipFile(strSourcePath, ref nzipFileCount))
 			{
 				MsgFor_StatusAndLog("InCal extraction to : " + strSourcePath + " FAILED", Message_Update.STATUS_VIEW);
 				User_Messages("InCal Extraction Utility failed to process InCal zip file, please try with other InCal zip file", MessagesIcon.ERROR);
@@ -1520,11 +1519,11 @@ public class Form_InCalExtractor : Form
 					{
 						if (text.ToUpper().EndsWith("ESDNINFO.DAT") || text.EndsWith(strControlSoftwareUpdateFileName))
 						{
-							string text2 = m_strDownloadFullPath + "\\" + strSelectedModelName + "\\" + text;
-							text2 = text2.Replace("/", "\\");
+							string strStagedPath = m_strDownloadFullPath + "\\" + strSelectedModelName + "\\" + text;
+							strStagedPath = strStagedPath.Replace("/", "\\");
 							lock (locker)
 							{
-								if (!Find_file(text2))
+								if (!Find_file(strStagedPath))
 								{
 									item.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
 									item.Extract(m_strDownloadFullPath + "\\" + strSelectedModelName);
@@ -1556,9 +1555,9 @@ public class Form_InCalExtractor : Form
 						}
 						else if (text.ToUpper().EndsWith(strFileType_DOC) || text.ToUpper().EndsWith(strFileType_DOCX))
 						{
-							string text3 = strDestinationPath + text;
-							text3 = text3.Replace("/", "\\");
-							if (Find_file(text3) && FileIsLocked(text3))
+							string strTargetPath = strDestinationPath + text;
+							strTargetPath = strTargetPath.Replace("/", "\\");
+							if (Find_file(strTargetPath) && FileIsLocked(strTargetPath))
 							{
 								Interlocked.Increment(ref FilesExtracted);
 								flag = true;
@@ -1581,9 +1580,9 @@ public class Form_InCalExtractor : Form
 						{
 							lock (locker)
 							{
-								string text4 = strDestinationPath + text;
-								text4 = text4.Replace("/", "\\");
-								if (Find_file(text4) && FileIsLocked(text4))
+								string strTargetPath = strDestinationPath + text;
+								strTargetPath = strTargetPath.Replace("/", "\\");
+								if (Find_file(strTargetPath) && FileIsLocked(strTargetPath))
 								{
 									Interlocked.Increment(ref FilesExtracted);
 									flag = true;
@@ -1882,8 +1881,8 @@ public class Form_InCalExtractor : Form
 			}
 			if (registryKey.GetValue("EngTool Version") != null && registryKey.GetValue("Tool Version") != null)
 			{
-				string strEToolsVersion2 = (string)registryKey.GetValue("Tool Version");
-				if (Check_for_EToolsMainVersion(strEToolsVersion2))
+				string strEToolsVersion = (string)registryKey.GetValue("Tool Version");
+				if (Check_for_EToolsMainVersion(strEToolsVersion))
 				{
 					try
 					{
@@ -2727,15 +2726,15 @@ public class Form_InCalExtractor : Form
 			linkToDownloadControlsSupportSpreasheet.Enabled = false;
 			try
 			{
-				string text2 = Get_TokenFromCoW();
-				if (!string.IsNullOrEmpty(text2))
+				string strToken = Get_TokenFromCoW();
+				if (!string.IsNullOrEmpty(strToken))
 				{
 					m_webClient.Headers.Clear();
 					m_webClient.Headers.Add(Global_Variable.UserName, Global_Variable.Not_Applicable);
 					m_webClient.Headers.Add(Global_Variable.SP_Code, Global_Variable.Not_Applicable);
 					m_webClient.Headers.Add(Global_Variable.Distribution_Channel, Global_Variable.Not_Applicable);
 					m_webClient.Headers.Add(Global_Variable.Application_ID, Global_Variable.Not_Applicable);
-					m_webClient.Headers.Add(Global_Variable.Authorization, text2);
+					m_webClient.Headers.Add(Global_Variable.Authorization, strToken);
 					m_webClient.DownloadFileAsync(new Uri(coW.Get_GlobalAPI_URL(m_bCOWProductionServerFlag) + "?filename=" + strControlSoftwareUpdateFileName), text + "\\" + strControlSoftwareUpdateFileName);
 				}
 				else
@@ -2744,14 +2743,14 @@ public class Form_InCalExtractor : Form
 					return;
 				}
 			}
-			catch (WebException ex2)
+			catch (WebException ex)
 			{
-				CommonException(ex2.Message);
+				CommonException(ex.Message);
 				return;
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				CommonException(ex3.Message);
+				CommonException(ex.Message);
 				return;
 			}
 			labelSpeed.Visible = true;
@@ -3016,15 +3015,15 @@ public class Form_InCalExtractor : Form
 
 	private void ShowBroadcastInCalMsg(string strName)
 	{
-		string[] array2 = File.ReadAllLines(strName);
-		foreach (string text in array2)
+		string[] lines = File.ReadAllLines(strName);
+		foreach (string text in lines)
 		{
 			if (text.Contains("BroadcastInCalMsg"))
 			{
 				// The message is the seventh comma-separated field of the first matching line. A
 				// line with fewer fields throws.
-				string text2 = text.Split(',')[6];
-				richTextInformation.AppendText(text2);
+				string strMessage = text.Split(',')[6];
+				richTextInformation.AppendText(strMessage);
 				break;
 			}
 		}
@@ -3035,7 +3034,7 @@ public class Form_InCalExtractor : Form
 		string text = "";
 		try
 		{
-			string text2 = "";
+			string strResponse = "";
 			m_webClient.Headers.Clear();
 			m_webClient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
 			// TLS is accepted only when certificate validation reports no errors. This callback is
@@ -3043,24 +3042,24 @@ public class Form_InCalExtractor : Form
 			ServicePointManager.ServerCertificateValidationCallback = (object sender, X509Certificate certificate, X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
 			if (m_Is_ChineseUser)
 			{
-				text2 = m_webClient.UploadString(coW.Get_ChinaAPI_TokenGeneration_URL(), "POST", coW.Get_ChinaAPI_Parameters(m_bCOWProductionServerFlag));
+				strResponse = m_webClient.UploadString(coW.Get_ChinaAPI_TokenGeneration_URL(), "POST", coW.Get_ChinaAPI_Parameters(m_bCOWProductionServerFlag));
 			}
 			else
 			{
-				text2 = m_webClient.UploadString(coW.Get_GlobalAPI_TokenGeneration_URL(m_bCOWProductionServerFlag), "POST", coW.Get_GlobalAPI_Parameters(m_bCOWProductionServerFlag));
+				strResponse = m_webClient.UploadString(coW.Get_GlobalAPI_TokenGeneration_URL(m_bCOWProductionServerFlag), "POST", coW.Get_GlobalAPI_Parameters(m_bCOWProductionServerFlag));
 			}
 			// The token is taken from the "access_token" field of the response text. For example,
 			// {"access_token":"abc"} gives "abc"; a closing brace becomes a space.
-			string[] array = text2.Split(',');
+			string[] array = strResponse.Split(',');
 			for (int i = 0; i < array.Length; i++)
 			{
-				string text3 = array[i];
-				if (!text3.Contains("access_token"))
+				string strField = array[i];
+				if (!strField.Contains("access_token"))
 				{
 					continue;
 				}
 				array[i] = "";
-				array = text3.Split(':');
+				array = strField.Split(':');
 				text = array[1];
 				text = text.Replace('"', ' ');
 				text = text.Replace(" ", "");
@@ -3113,13 +3112,13 @@ public class Form_InCalExtractor : Form
 		Marshal.ReadInt32(decompressedFilePath_);
 		text = Global_Variable.GetASCIIToString(decompressedFilePath_);
 		bool flag = Global_Variable.IsDecompressionNeededForDeviceID(deviceId);
-		string text2 = "";
+		string strCopySource = "";
 		if (text != "")
 		{
 			// When a decompressed copy exists, the Engineering Tool gets that copy. Other tools
 			// get the original, but only if the device needs decompression; otherwise the result
 			// is empty and the file is skipped.
-			text2 = ((!flag) ? "" : ((iETools != EtoolsGroup.ENGINEERING) ? SourceFilePath : text));
+			strCopySource = ((!flag) ? "" : ((iETools != EtoolsGroup.ENGINEERING) ? SourceFilePath : text));
 			// The decompressed temp copy is needed only by the Engineering Tool. It is deleted at
 			// once for the other tools.
 			if (iETools != EtoolsGroup.ENGINEERING && File.Exists(text))
@@ -3132,17 +3131,17 @@ public class Form_InCalExtractor : Form
 			// Without a decompressed copy, a device that needs one still gets the original file
 			// for TorraNia or the Engineering Tool, but only when backwards compatibility is on in
 			// the settings.
-			text2 = (m_bBackwardsCompatibility ? SourceFilePath : "");
+			strCopySource = (m_bBackwardsCompatibility ? SourceFilePath : "");
 		}
 		else
 		{
-			text2 = SourceFilePath;
+			strCopySource = SourceFilePath;
 		}
-		if (text2 == "" && !Global_Variable.DeviceId.Contains(DeviceName))
+		if (strCopySource == "" && !Global_Variable.DeviceId.Contains(DeviceName))
 		{
 			Global_Variable.DeviceId.Add(DeviceName);
 		}
-		return text2;
+		return strCopySource;
 	}
 
 	protected override void Dispose(bool disposing)

@@ -176,9 +176,15 @@ public sealed class Harness : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// Waits for the message, then for its box to close and the code after it to return to the
+	/// form's message loop, so that the next call does not run inside that box's loop.
+	/// </summary>
 	public void WaitForMessage(string text, int seconds = 60)
 	{
 		WaitFor(() => HasMessage(text), seconds);
+		WaitFor(() => !OpenForms().Any(f => f.GetType().Name == "MessageBoxForm" && f.Visible), seconds);
+		Do(() => { });
 	}
 
 	public bool HasMessage(string text)

@@ -2991,20 +2991,20 @@ public class Form_InCalExtractor : Form
 		// throws here, inside the constructor.
 		string[] array = File.ReadAllLines("Bv_UpdMan.cfg");
 		string strURL = array[0];
-		string text = array[1];
-		FileInfo fileInfo = new FileInfo("Updater_Decrypted.txt");
-		FileInfo fileInfo2 = new FileInfo(text);
-		if (!WebDownloader.DownloadFile(strURL, text, Application.StartupPath + "\\"))
+		string strUpdaterFileName = array[1];
+		FileInfo decryptedFile = new FileInfo("Updater_Decrypted.txt");
+		FileInfo updaterFile = new FileInfo(strUpdaterFileName);
+		if (!WebDownloader.DownloadFile(strURL, strUpdaterFileName, Application.StartupPath + "\\"))
 		{
 			MsgFor_StatusAndLog("Issue in Downloading Updater.txt File", Message_Update.LOG_FILE);
 		}
-		if (fileInfo2.Exists)
+		if (updaterFile.Exists)
 		{
 			// The broadcast message is read from the decrypted output file, not from the
 			// downloaded file.
-			if (GetLockDll.DecryptFile(fileInfo2.FullName))
+			if (GetLockDll.DecryptFile(updaterFile.FullName))
 			{
-				ShowBroadcastInCalMsg(fileInfo.FullName);
+				ShowBroadcastInCalMsg(decryptedFile.FullName);
 			}
 			else
 			{

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using Initialization;
@@ -12,7 +11,6 @@ namespace Startup;
 
 internal static class ApplicationEntry
 {
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	[STAThread]
 	private static void Main()
 	{
@@ -45,7 +43,6 @@ internal static class ApplicationEntry
 		}
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static void CheckRequiredFiles()
 	{
 		if (!FileExists(ResourceStrings.GetString(20326)))
@@ -62,7 +59,6 @@ internal static class ApplicationEntry
 		}
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static void ShowMissingFilesAndExit()
 	{
 		MessageBox.Show(ResourceStrings.GetString(21092), ResourceStrings.GetString(21324), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -78,7 +74,6 @@ internal static class ApplicationEntry
 		}
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static bool FileExists(string path)
 	{
 		if (new FileInfo(path).Exists)
